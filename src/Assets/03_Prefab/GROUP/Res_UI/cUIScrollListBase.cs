@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class cUIScrollListBase : MonoBehaviour
+{
+
+    public UIListItem ListItem;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CombineMeshes : MonoBehaviour
+{
+    private void Start()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class KeyEffect : UnityEngine.MonoBehaviour
+{
+    public void OnFinish()
+    {
+        MapPoolManager.instance.Remove(gameObject, gameObject.name);
+    }
+}

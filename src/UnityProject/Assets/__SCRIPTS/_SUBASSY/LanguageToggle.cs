@@ -1,0 +1,4 @@
+public class LanguageToggle : UnityEngine.MonoBehaviour
+{
+    public LANGUAGE _language;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MissionPanel : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

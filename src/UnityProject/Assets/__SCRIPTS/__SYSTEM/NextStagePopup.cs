@@ -1,0 +1,7 @@
+public class NextStagePopup : UnityEngine.MonoBehaviour
+{
+    public void ClosePopup()
+    {
+        gameObject.SetActive(false);
+    }
+}
