@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+// J25: scenery moves or places its objects frame by frame as its code says.
+public class SceneryTests : GameTest
+{
+    [Fact]
+    public void SceneryMovesFrameByFrame()
+    {
+        var earth = Make<MainEarth>("Earth");
+        var bobber = Make<TestUpDown>("Bobber");
+        var curve = Make<BezierCurve>("Curve");
+        curve.transform.position = new Vector3(0, 0, 10);
+        curve.transform.rotation = Quaternion.Euler(0, 90, 0);
+        curve.points = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 1, 0), new Vector3(3, 1, 0) };
+
+        Engine.Run(0.4f);
+        Assert.InRange(bobber.transform.position.y, 0.035f, 0.041f);   // up for the first 0.4 s
+        Engine.Run(0.8f);
+        Assert.InRange(bobber.transform.position.y, -0.045f, -0.035f); // then down for 0.8 s
+        Assert.InRange(Quaternion.Angle(Quaternion.identity, earth.transform.rotation), 11.9f, 12.1f); // 10°/s
+        Assert.True((earth.transform.rotation * Vector3.up).z < 0f);   // about -x
+
+        // the curve's points and directions are in the curve object's space
+        Near(new Vector3(0, 0, 10), curve.GetPoint(0f));
+        Near(new Vector3(0, 1, 7), curve.GetPoint(1f));
+        Near(new Vector3(0, 0, -1), curve.GetDirection(0f));
+        Near(new Vector3(1.5f, 0.5f, 0f), Bezier.GetPoint(curve.points[0], curve.points[1], curve.points[2], curve.points[3], 0.5f));
+    }
+}
