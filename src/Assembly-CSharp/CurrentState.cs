@@ -1,0 +1,20 @@
+public enum CurrentState
+{
+    NONE,
+    MAINMENU_PAGE,
+    STAGE_PAGE,
+    INFINITY_PAGE,
+    OPTION_PAGE,
+    MULTI_PAGE,
+    TUTORIAL,
+    PROLOGUE,
+    OPTION_LANGUAGE,
+    OPTION_INFO,
+    OPTION_SOLLELIA,
+    STORE,
+    GARAGE,
+    INGAME,
+    INGAME_POPUP,
+    INGAME_RESULT,
+    GARAGE_POPUP,
+}

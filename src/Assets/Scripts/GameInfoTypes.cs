@@ -1,0 +1,43 @@
+public enum GameMode
+{
+    NONE,
+    STAGE,
+    SINGLE = STAGE,
+    INFINITY,
+    MULTIPLAY,
+}
+
+public enum UserInfoType
+{
+    NONE,
+    STAGE,
+    SCORE,
+    DESTORY,
+    GET_ITEMCOUNT,
+    GET_OILITEMCOUNT,
+    CONSUME_OILCOUNT,
+    COMBOCOUNT,
+    MAXCOMBOCOUNT,
+    FEVERCOUNT,
+    CRASHCOUNT,
+    ISTIME,
+    ISOIL,
+    ISDESTROY,
+    ISCLEAR,
+    PLAYTIME,
+}
+
+// NONE 은 결과를 기다리는 중 (필드 기본값)
+public enum GoogleNetworkState
+{
+    NONE = 0,
+    LOAD_INITSUCCESS,
+    LOAD_SUCCESS,
+    LOAD_ERROR_NOFILE,
+    LOAD_ERROR_LOADFAIL,
+    SAVE_SUCCESS,
+    SAVE_ERROR_NOFILE,
+    SAVE_ERROR_SAVEFAIL,
+    DELETE_DATA_SUCCESS,
+    DELETE_DATA_ERROR,
+}

@@ -1,0 +1,9 @@
+public enum EnemyStateType
+{
+    NONE,
+    PASSIVE,
+    EMERGENCY_AVOID,
+    EMERGENCY_RETURN,
+    ITEM,
+    OBSTACLE,
+}

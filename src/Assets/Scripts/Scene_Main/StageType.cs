@@ -1,0 +1,8 @@
+public enum StageType
+{
+    NONE,
+    S_,
+    S_O,
+    S_O_T,
+    S_T,
+}

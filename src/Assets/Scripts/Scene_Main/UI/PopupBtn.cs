@@ -1,0 +1,10 @@
+public enum PopupBtn
+{
+    STAGE,
+    RANK,
+    NEXT,
+    REPLAY,
+    RESUME,
+    START,
+    CONTINUE,
+}

@@ -1,0 +1,15 @@
+public struct MapData
+{
+}
+
+public struct BlankData
+{
+}
+
+public struct BlockData
+{
+}
+
+public struct ObjectCntData
+{
+}
