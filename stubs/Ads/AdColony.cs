@@ -25,6 +25,17 @@ namespace AdColony
     {
         static readonly List<string> s_Ready = new List<string>();
 
+        static Ads()
+        {
+            UnityEngine.Engine.Resetting += () =>
+            {
+                s_Ready.Clear();
+                OnConfigurationCompleted = null;
+                OnRequestInterstitial = OnAudioStarted = OnAudioStopped = OnClosed = null;
+                OnRequestInterstitialFailed = null;
+            };
+        }
+
         public static event Action<List<Zone>> OnConfigurationCompleted;
         public static event Action<InterstitialAd> OnRequestInterstitial;
         public static event Action OnRequestInterstitialFailed;

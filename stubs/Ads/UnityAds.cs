@@ -17,6 +17,8 @@ namespace UnityEngine.Advertisements
     {
         static readonly Dictionary<string, ShowResult> s_Ready = new Dictionary<string, ShowResult>();
 
+        static Advertisement() { Engine.Resetting += s_Ready.Clear; }
+
         /// <summary>The host or a test makes an ad ready in that placement; showing it ends with result.</summary>
         public static void HostMakeReady(string placementId, ShowResult result) { s_Ready[placementId] = result; }
 

@@ -9,6 +9,8 @@ namespace UnityEngine.Analytics
     {
         public static readonly List<(string name, IDictionary<string, object> data)> Events = new List<(string, IDictionary<string, object>)>();
 
+        static Analytics() { Engine.Resetting += Events.Clear; }
+
         public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Events.Add((customEventName, eventData));

@@ -9,6 +9,11 @@ public static class AudioCenter
 
     static readonly List<string> s_Files = new List<string>();
 
+    static AudioCenter()
+    {
+        UnityEngine.Engine.Resetting += () => { Played.Clear(); Stopped.Clear(); s_Files.Clear(); };
+    }
+
     public static int loadSound(string soundName)
     {
         if (!s_Files.Contains(soundName)) s_Files.Add(soundName);

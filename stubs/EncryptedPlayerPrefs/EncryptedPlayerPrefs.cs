@@ -11,6 +11,8 @@ public static class EncryptedPlayerPrefs
 {
     public static string[] keys = new string[0];
 
+    static EncryptedPlayerPrefs() { Engine.Resetting += () => keys = new string[0]; }
+
     public static bool HasKey(string key) =>
         PlayerPrefs.HasKey(key) && PlayerPrefs.GetString(key + "_md5") == Checksum(key, PlayerPrefs.GetString(key));
 

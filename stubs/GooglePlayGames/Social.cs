@@ -15,6 +15,8 @@ namespace UnityEngine
     {
         public static SocialPlatforms.LocalUser localUser { get; } = new SocialPlatforms.LocalUser();
 
+        static Social() { Engine.Resetting += HostSignOut; }
+
         /// <summary>The host or a test signs the local user in under that name.</summary>
         public static void HostSignIn(string userName)
         {

@@ -17,6 +17,8 @@ namespace UnityEngine.Purchasing
         /// <summary>The store's products by id; empty until the host or a test lists some.</summary>
         public static readonly Dictionary<string, Product> HostCatalogue = new Dictionary<string, Product>();
 
+        static Product() { Engine.Resetting += HostCatalogue.Clear; }
+
         public ProductMetadata metadata { get; }
 
         public Product(string localizedPriceString) { metadata = new ProductMetadata(localizedPriceString); }

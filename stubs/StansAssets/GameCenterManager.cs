@@ -37,6 +37,19 @@ public static class GameCenterManager
 {
     static string s_Player;
 
+    static GameCenterManager()
+    {
+        Engine.Resetting += () =>
+        {
+            s_Player = null;
+            OnAuthFinished = OnAchievementsLoaded = null;
+            OnAchievementsProgress = null;
+            OnScoreSubmitted = OnLeadrboardInfoLoaded = null;
+            Achievements.Clear();
+            ReportedScores.Clear();
+        };
+    }
+
     public static event Action<Result> OnAuthFinished;
     public static event Action<Result> OnAchievementsLoaded;
     public static event Action<GK_AchievementProgressResult> OnAchievementsProgress;

@@ -29,6 +29,9 @@ namespace UnityEngine
             public float Repeat;
         }
 
+        // the other stand-ins forget their own state here
+        internal static event Action Resetting;
+
         /// <summary>Every line Debug wrote since the last Reset.</summary>
         public static readonly List<string> Log = new List<string>();
 
@@ -114,6 +117,7 @@ namespace UnityEngine
             Time.Clear();
             Input.Clear();
             PlayerPrefs.Reload();
+            Resetting?.Invoke();
         }
 
         // ---- object registry ----
