@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -26,5 +27,40 @@ public class SceneryTests : GameTest
         Near(new Vector3(0, 1, 7), curve.GetPoint(1f));
         Near(new Vector3(0, 0, -1), curve.GetDirection(0f));
         Near(new Vector3(1.5f, 0.5f, 0f), Bezier.GetPoint(curve.points[0], curve.points[1], curve.points[2], curve.points[3], 0.5f));
+    }
+
+    [Fact]
+    public void TitleAndButtonsScaleByTheirTweens()
+    {
+        var title = Make<TitleObj>("Title");
+        var shadow = Make<MeshRenderer>("Shadow", title.transform);
+        title._mMeshrenderer = new List<MeshRenderer> { shadow };
+        title._mObjTrans = new List<Transform> { shadow.transform };
+        Engine.Step();
+
+        title.OnTweenScale();                            // 1 -> 2 in 0.1 s
+        Engine.Run(0.05f);
+        Assert.InRange(title.transform.localScale.x, 1.3f, 1.7f);
+        Engine.Run(0.1f);
+        Near(new Vector3(2f, 2f, 2f), title.transform.localScale);
+        title.OffTweenScale();
+        Engine.Run(0.15f);
+        Near(Vector3.one, title.transform.localScale);
+
+        title.OnStartingAnimation();                     // the shadow darkens and flattens
+        Engine.Run(1f);
+        Assert.InRange(shadow.material.color.a, 0.15f, 0.25f);
+        Assert.InRange(shadow.transform.localScale.z, 1f, 2f);
+        Assert.Equal(140f, shadow.transform.localScale.x);
+
+        // the button swells along its curve (x2 at 0.35 s), rests, then plays again after 1 to 4 s
+        var looping = Make<RandomLoopingScale>("Button");
+        Engine.Run(0.35f);
+        var tween = looping.GetComponent<TweenScale>();
+        Assert.InRange(looping.transform.localScale.x, 1.19f, 1.21f);
+        Engine.Run(0.7f);
+        Assert.False(tween.enabled);
+        Near(new Vector3(1.1f, 1.1f, 1.1f), looping.transform.localScale);
+        Assert.True(Engine.RunUntil(() => tween.enabled, 4.1f));
     }
 }
