@@ -1,11 +1,110 @@
-// Stand-in for the Google Play Games plugin's namespaces (Google's Unity plugin, not available here): the game
-// imports them but uses none of their types yet; sign-in goes through Social (Social.cs).
+// Stand-in for the Google Play Games plugin (Google's Unity plugin, not available here): the platform, its
+// configuration and the saved games client. Sign-in goes through Social (Social.cs): while no local user is signed
+// in, every saved game call answers AuthenticationError. Signed in, a saved game is a file of that name in the
+// "PlayGamesSaves" folder under Application.persistentDataPath (opening one that does not exist makes it empty),
+// so saves outlive a run. Each call answers at once through the caller's callback.
+using System;
+using System.IO;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using UnityEngine;
+
 namespace GooglePlayGames
 {
-    internal static class UnusedByGame { }
+    public class PlayGamesPlatform
+    {
+        public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+
+        public ISavedGameClient SavedGame { get; } = new SavedGameClient();
+
+        // Nothing to set up here: the saved games client is always served.
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
+
+        public static PlayGamesPlatform Activate() => Instance;
+
+        public void SignOut() { Social.HostSignOut(); }
+
+        public void ShowLeaderboardUI(string leaderboardId) { Debug.Log("Play Games: leaderboard " + leaderboardId + " shown"); }
+    }
 }
 
 namespace GooglePlayGames.BasicApi
 {
-    internal static class UnusedByGame { }
+    public enum DataSource { ReadCacheOrNetwork }
+
+    public struct PlayGamesClientConfiguration
+    {
+        public class Builder
+        {
+            public Builder EnableSavedGames() => this;
+
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
+        }
+    }
+}
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    public enum SavedGameRequestStatus { Success, AuthenticationError }
+
+    public enum ConflictResolutionStrategy { UseLongestPlaytime }
+
+    public interface ISavedGameMetadata { }
+
+    public struct SavedGameMetadataUpdate
+    {
+        public struct Builder
+        {
+            public SavedGameMetadataUpdate Build() => new SavedGameMetadataUpdate();
+        }
+    }
+
+    public interface ISavedGameClient
+    {
+        void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+        void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+        void Delete(ISavedGameMetadata metadata);
+    }
+
+    class SavedGameFile : ISavedGameMetadata
+    {
+        public string Path;
+    }
+
+    class SavedGameClient : ISavedGameClient
+    {
+        static SavedGameRequestStatus Status =>
+            Social.localUser.authenticated ? SavedGameRequestStatus.Success : SavedGameRequestStatus.AuthenticationError;
+
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            if (Status != SavedGameRequestStatus.Success) { callback(Status, null); return; }
+            string folder = Path.Combine(Application.persistentDataPath, "PlayGamesSaves");
+            Directory.CreateDirectory(folder);
+            var file = new SavedGameFile { Path = Path.Combine(folder, filename) };
+            if (!File.Exists(file.Path)) File.WriteAllBytes(file.Path, new byte[0]);
+            callback(Status, file);
+        }
+
+        public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+        {
+            completedCallback(Status, Status == SavedGameRequestStatus.Success ? File.ReadAllBytes(((SavedGameFile)metadata).Path) : null);
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            if (Status == SavedGameRequestStatus.Success) File.WriteAllBytes(((SavedGameFile)metadata).Path, updatedBinaryData);
+            callback(Status, metadata);
+        }
+
+        public void Delete(ISavedGameMetadata metadata)
+        {
+            if (Status == SavedGameRequestStatus.Success) File.Delete(((SavedGameFile)metadata).Path);
+        }
+    }
 }

@@ -1,11 +1,17 @@
 // Stand-in for Unity's Social API as Google Play Games serves it (not available here): no local user is
-// signed in until the host or a test calls Social.HostSignIn; HostSignOut signs them out again.
+// signed in until the host or a test calls Social.HostSignIn; HostSignOut signs them out again. Authenticate
+// answers whether a user is signed in. While signed in, achievement progress is recorded in Social.Achievements.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine.SocialPlatforms
 {
     public class LocalUser
     {
         public bool authenticated { get; internal set; }
         public string userName { get; internal set; }
+
+        public void Authenticate(Action<bool> callback) { callback(authenticated); }
     }
 }
 
@@ -15,7 +21,17 @@ namespace UnityEngine
     {
         public static SocialPlatforms.LocalUser localUser { get; } = new SocialPlatforms.LocalUser();
 
-        static Social() { Engine.Resetting += HostSignOut; }
+        /// <summary>Achievement progress (0-100) reported while signed in, by id.</summary>
+        public static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+
+        static Social()
+        {
+            Engine.Resetting += () =>
+            {
+                HostSignOut();
+                Achievements.Clear();
+            };
+        }
 
         /// <summary>The host or a test signs the local user in under that name.</summary>
         public static void HostSignIn(string userName)
@@ -29,5 +45,16 @@ namespace UnityEngine
             localUser.userName = null;
             localUser.authenticated = false;
         }
+
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            if (localUser.authenticated)
+                Achievements[achievementID] = Math.Max(progress, Achievements.GetValueOrDefault(achievementID));
+            callback(localUser.authenticated);
+        }
+
+        public static void ShowAchievementsUI() { Debug.Log("Play Games: achievements shown"); }
+
+        public static void ShowLeaderboardUI() { Debug.Log("Play Games: leaderboards shown"); }
     }
 }

@@ -60,6 +60,9 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 
+        // The host decides when its run ends; the request is logged.
+        public static void Quit() => Debug.Log("Application.Quit");
+
         static SystemLanguage FromCulture(CultureInfo culture)
         {
             if (culture.Name.StartsWith("zh", StringComparison.Ordinal))
