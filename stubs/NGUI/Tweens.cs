@@ -77,3 +77,10 @@ public class TweenAlpha : UITweener
         else GetComponent<UIPanel>().alpha = alpha;
     }
 }
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from, to;
+
+    protected override void OnUpdate(float value) => transform.localRotation = Quaternion.Euler(from + (to - from) * value);
+}

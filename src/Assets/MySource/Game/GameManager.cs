@@ -1,0 +1,638 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using System.Collections;
+using System.Collections.Generic;
+
+// 인게임 진행 : 스테이지 데이터로 시간, 오일, 목표 점수를 잡고 끝(클리어 / 실패)까지 돌린다
+public class GameManager : MonoSingleton<GameManager>
+{
+    public Camera                   _MainCamera;
+    public Camera                   _UiCamera;
+    public Transform                _PlayerTrans;
+    public AI_Player                _PlayerAI;
+    public SwipeMotions             _SwipeMotions;
+    public AI_MultiCar              _MultiCar;                  // VS 상대 차
+
+    public PlayerInfoUI             _PlayerInfoUI;
+    public PlayerSkillUI            _PlayerSkillUI;
+    public UILabel                  _TimeLabel;                 // TweenScale 이 붙어 있다
+    public UILabel                  _ScoreLabel;
+    public GameObject               _PopupObject;               // 일시정지 팝업 (PopupUI)
+    public ClearPopup               _ClearPopup;
+    public FailPopup                _FailPopup;
+    public InfinityPopup            _InfinityPopup;
+    public GameObject               _ClearEffect;
+    public GameObject               _ToastPopup;
+    public UILabel                  _ToastTxt_1;
+    public UILabel                  _ToastTxt_2;
+    public NextStageLoadMGR         _NextStageLoad;
+
+    public Transform                _LastMap;                   // 마지막에 이어 놓은 맵 블록
+    public float                    _MapLength = 40f;
+    public int                      _MapCount = 3;              // 앞에 깔아 둘 맵 블록 수
+    public int                      _ExistentMapCnt;
+
+    // 게임 상태
+    public bool                     _IsGamePlaying;
+    public bool                     _IsGameStop;                // 결과 팝업이 뜨면
+    public bool                     _IsGameOver;
+    public bool                     _IsClearDirection;
+    public bool                     _IsMultiStart;
+    public bool                     _IsOtherPlayerOut;
+
+    // 스테이지
+    public int                      _StageNum;
+    public float                    StageTime;
+    public float                    CurFuel;
+    public float                    _MaxFuel;
+    public int                      _CurGoalScore;
+    public int                      _MaxGoalScore;
+    public int                      _KeyMoney;
+    public float                    infinitytemp;               // 달린 거리 (무한, VS)
+
+    // 점수, 콤보, 피버
+    public int                      _ComboCnt = 1;
+    public int                      _maxcombocnt;
+    public int                      FeverCombo;
+    public int                      _passitemcnt;
+    public bool                     _IsFever;
+    public bool                     _IsFeverSkill;              // 피버가 끝나고 피버 점수를 다 받을 때까지
+    public float                    _FeverTime = 5f;
+
+    // 스킬
+    public bool                     _IsInvincibility;           // 부스터
+    public bool                     IsSlowly;                   // 슬로우
+    public float                    _CurInvincibility;          // 부스터 게이지
+    public float                    _CurBreakVal;               // 슬로우 게이지
+    public float                    _MaxSkillGauge = 10f;
+    public float                    _ReduceTime;                // 시간 정복자 : VS 충돌 때 잃는 시간
+    public int                      _AvoidProbability;          // 견고한 범퍼 : 피할 확률
+    public int                      _AdditionScore;             // 도로위의 행운아 : 추가 점수
+    public bool                     _Magnet;                    // 자석
+    public float                    _MagnetDistance;
+
+    private GameMode                _GameMode;
+    private bool                    _IsTimeStage;
+    private bool                    _IsOilStage;
+    private float                   _PlayTime;
+    private float                   _ConsumeFuel;
+    private float                   temp_deltaTime;
+    private float                   temp_sendTime;
+    private byte[]                  _MapBlocks = new byte[100]; // 맵 블록 순서 (VS 는 방장 것)
+    private int                     _MapBlockIdx;
+    private WaitForSeconds          _wait_effect = new WaitForSeconds(2.0f);
+
+    private const string            _GearHud = "HudObject";
+    private const string            _ComboHud = "ComboHud";
+    private const string            _ItemEff = "eff_getitem";
+    private const string            _CrushEff = "eff_crush";
+    private const string            _ExplosionEff = "eff_explosion";
+
+    public bool IsPlayerDie { get { return _PlayerAI._IsDie; } }
+
+    public float PlayerCurspeed { get { return _PlayerAI.currentSpeed; } }
+
+    public int CurGoalScore
+    {
+        get { return _CurGoalScore; }
+        set { _CurGoalScore = value; }
+    }
+
+    void Start()
+    {
+        GameInfoManager temp_info = MonoSingleton<GameInfoManager>.instance;
+        GameDataManager temp_data = MonoSingleton<GameDataManager>.instance;
+        UserInfo temp_user = MonoSingleton<UserDataManager>.instance._UserInfo;
+
+        _GameMode = temp_info._GameMode;
+        _StageNum = temp_info._mCurStage;
+        StageData temp_stage = temp_data._Stagedata[_StageNum - 1];
+        StageTime = temp_stage._playtime;
+        _MaxFuel = temp_stage._oilamount;
+        CurFuel = _MaxFuel;
+        _MaxGoalScore = temp_stage._goalscore;
+        _KeyMoney = temp_stage._KeyMoney;
+        _PlayerAI.maxspeeed = temp_stage._carspeed;
+
+        // S = 점수, O = 오일, T = 시간. 무한 모드는 터질 때까지, VS 는 시간으로만
+        StageType temp_type = StageType.NONE;
+        if (_GameMode == GameMode.STAGE)
+            temp_type = (StageType)temp_stage._stagetype;
+        _IsTimeStage = _GameMode == GameMode.MULTIPLAY || temp_type == StageType.S_O_T || temp_type == StageType.S_T;
+        _IsOilStage = temp_type == StageType.S_O || temp_type == StageType.S_O_T;
+        _PlayerInfoUI.SetUI(temp_type);
+        _PlayerSkillUI.SetUI(temp_type);
+
+        // 잠긴 스킬은 쓰지 못한다
+        _ReduceTime = temp_data._TimeSkillData[temp_user._TimeLevel]._fvalue;
+        if (!temp_user._IsBumper)
+            _AvoidProbability = temp_data._BumperSkillData[temp_user._BumperLevel]._ivalue;
+        if (!temp_user._IsLucky)
+            _AdditionScore = temp_data._LuckySkillData[temp_user._LuckyLevel]._ivalue;
+        _Magnet = !temp_user._IsMagnet;
+        _MagnetDistance = temp_data._MagnetSkillData[temp_user._MagnetLevel]._fvalue;
+        _SwipeMotions.Init();
+
+        temp_info.SetUserInfo(UserInfoType.STAGE, _StageNum);
+
+        for (int i = 0; i < _MapBlocks.Length; i++)
+            _MapBlocks[i] = (byte)Random.Range(0, 256);
+
+        if (_GameMode == GameMode.MULTIPLAY)
+        {
+            if (PhotonNetwork.isMasterClient)
+                PhotonProtocol.instance.SendMapBlockInfoForMaster(_MapBlocks);
+            PhotonProtocol.instance.SendStartGameDataForEach(1);
+        }
+    }
+
+    void Update()
+    {
+        while (_ExistentMapCnt < _MapCount && MonoSingleton<MapPoolManager>.instance._MapList.Length > 0)
+            CreateMap();
+
+        if (!_IsGamePlaying || _IsGameStop || _IsGameOver || _IsClearDirection)
+            return;
+
+        temp_deltaTime = Time.deltaTime;
+        _PlayTime += temp_deltaTime;
+        infinitytemp += PlayerCurspeed * temp_deltaTime;
+
+        if (_IsTimeStage)
+            StageTime -= temp_deltaTime;
+
+        // 피버 중에는 오일이 줄지 않는다
+        if (_IsOilStage && !MonoSingleton<GameInfoManager>.instance._IsNoOilFray)
+        {
+            CurFuel -= temp_deltaTime;
+            _ConsumeFuel += temp_deltaTime;
+        }
+
+        // 스킬 게이지 : 쓰는 동안 줄고, 아니면 찬다
+        if (_IsInvincibility)
+        {
+            _CurInvincibility -= temp_deltaTime;
+            if (_CurInvincibility <= 0f)
+            {
+                _CurInvincibility = 0f;
+                _IsInvincibility = false;
+            }
+        }
+        else
+            _CurInvincibility = Mathf.Min(_CurInvincibility + temp_deltaTime, _MaxSkillGauge);
+
+        if (IsSlowly)
+        {
+            _CurBreakVal -= temp_deltaTime;
+            if (_CurBreakVal <= 0f)
+            {
+                _CurBreakVal = 0f;
+                IsSlowly = false;
+            }
+        }
+        else
+            _CurBreakVal = Mathf.Min(_CurBreakVal + temp_deltaTime, _MaxSkillGauge);
+
+        _PlayerInfoUI.SetfuelUI((int)CurFuel, _MaxFuel);
+        _PlayerInfoUI.SetSpeedUI(PlayerCurspeed, _PlayerAI.maxspeeed);
+        _PlayerSkillUI.SetInvincibilityUI(_CurInvincibility, _MaxSkillGauge);
+        _PlayerSkillUI.SetSlowUI(_CurBreakVal, _MaxSkillGauge);
+        _TimeLabel.text = string.Format("{0}", (int)StageTime);
+        _ScoreLabel.text = string.Format("{0} / {1}", _CurGoalScore, _MaxGoalScore);
+
+        // VS : 내 위치와 시간을 상대에게
+        if (_GameMode == GameMode.MULTIPLAY)
+        {
+            temp_sendTime += temp_deltaTime;
+            if (temp_sendTime >= 0.33f)
+            {
+                temp_sendTime = 0f;
+                PhotonProtocol.instance.SendMyUpdateForEach(_PlayerTrans.position.x, infinitytemp);
+                PhotonProtocol.instance.SendCurTimeDataForEach(StageTime);
+            }
+        }
+
+        if (_GameMode == GameMode.STAGE && _CurGoalScore >= _MaxGoalScore)
+            StartCoroutine(OnGameClear());
+        else if (_IsOtherPlayerOut)
+            StartCoroutine(OnGameClear());
+        else if (IsPlayerDie)
+            StartCoroutine(OnGameFail(UserInfoType.ISDESTROY));
+        else if (_IsTimeStage && StageTime <= 0f)
+            StartCoroutine(OnGameFail(UserInfoType.ISTIME));
+        else if (_IsOilStage && CurFuel <= 0f)
+            StartCoroutine(OnGameFail(UserInfoType.ISOIL));
+    }
+
+    // 풀에서 맵 블록을 꺼내 마지막 블록 뒤에 잇는다
+    private void CreateMap()
+    {
+        GameObject[] temp_list = MonoSingleton<MapPoolManager>.instance._MapList;
+        GameObject obj = MonoSingleton<MapPoolManager>.instance.Instantiate(temp_list[_MapBlocks[_MapBlockIdx++ % _MapBlocks.Length] % temp_list.Length].name);
+
+        Vector3 temp_v3 = Vector3.zero;
+        if (_LastMap != null)
+            temp_v3.z = _LastMap.position.z + _MapLength;
+        obj.transform.position = temp_v3;
+
+        _LastMap = obj.transform;
+        _ExistentMapCnt++;
+    }
+
+    #region 시작, 일시정지, 다시하기
+
+    public void StartStage()
+    {
+        _IsGamePlaying = true;
+        MonoSingleton<AndroidEscape>.instance.CState = CurrentState.INGAME;
+        _PlayerAI.ChangeState(AI_Base.AISTATE.DRIVING);
+
+        if (_GameMode == GameMode.MULTIPLAY)
+            _MultiCar.Init(_MultiCar.transform.localPosition);
+    }
+
+    public void OnPause()
+    {
+        _IsGamePlaying = false;
+        MonoSingleton<GameInfoManager>.instance._IsPause = true;
+        MonoSingleton<AndroidEscape>.instance.CState = CurrentState.INGAME_POPUP;
+        ShowPopup(_PopupObject.GetComponent<PopupUI>());
+    }
+
+    public void Resume()
+    {
+        _IsGamePlaying = true;
+        MonoSingleton<GameInfoManager>.instance._IsPause = false;
+        MonoSingleton<AndroidEscape>.instance.CState = CurrentState.INGAME;
+    }
+
+    // 실패한 자리에서 시간과 오일을 채워 다시 달린다
+    public void ContinueGame()
+    {
+        _IsGameOver = false;
+        _IsGameStop = false;
+        StageTime = MonoSingleton<GameDataManager>.instance._Stagedata[_StageNum - 1]._playtime;
+        CurFuel = _MaxFuel;
+        _PlayerAI.ChangeState(AI_Base.AISTATE.DRIVING);
+        MonoSingleton<AndroidEscape>.instance.CState = CurrentState.INGAME;
+    }
+
+    public void ReplayGame()
+    {
+        Time.timeScale = 1.0f;
+        MonoSingleton<GameInfoManager>.instance._TempUserInfo = default(StageClearedUserInfo);
+        SceneManager.LoadScene("NewInGame");
+    }
+
+    // 광고 제거가 아니면 4판마다 광고를 보고 다시 한다
+    public void ShowAdsReplayGame()
+    {
+        if (!MonoSingleton<UserDataManager>.instance._UserInfo._IsNoADs && MonoSingleton<NetworkManager>.instance.CheckNetwork()
+            && MonoSingleton<GameInfoManager>.instance.ShowADsCount())
+        {
+            MonoSingleton<UserDataManager>.instance._UserInfo._ADsCount = 0;
+            MonoSingleton<LocalDatabase>.instance.SetUserData();
+            MonoSingleton<ADsManager>.instance.ShowPlayCountAds(ADsManager.ADsTYPE.REPLAYGAME);
+        }
+        else
+        {
+            MonoSingleton<UserDataManager>.instance._UserInfo._ADsCount++;
+            MonoSingleton<LocalDatabase>.instance.SetUserData();
+            ReplayGame();
+        }
+    }
+
+    // 다음 스테이지 : 스테이지 번호가 넘어가는 걸 보여 주고 불러온다
+    public void StartLoading(int curstage, int nextstage)
+    {
+        MonoSingleton<GameInfoManager>.instance._mCurStage = nextstage;
+        MonoSingleton<GameInfoManager>.instance._TempUserInfo = default(StageClearedUserInfo);
+
+        _NextStageLoad.gameObject.SetActive(true);
+        _NextStageLoad.StartLoading(curstage, nextstage);
+        StartCoroutine(LoadNextStage());
+    }
+
+    IEnumerator LoadNextStage()
+    {
+        yield return new WaitForSeconds(7.0f);
+        SceneManager.LoadScene("NewInGame");
+    }
+
+    public void ShowToastPopup()
+    {
+        MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ToastTxt_1, 723);
+        MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ToastTxt_2, 723);
+
+        _ToastPopup.SetActive(false);
+        _ToastPopup.SetActive(true);
+    }
+
+    private void ShowPopup(PopupUI popup)
+    {
+        popup.gameObject.SetActive(true);
+        popup._BackGround.SetActive(true);
+        popup.OnPopupAnimation();
+    }
+
+    #endregion
+
+    #region 클리어, 실패
+
+    IEnumerator OnGameClear()
+    {
+        _IsClearDirection = true;
+
+        MonoSingleton<GameInfoManager>.instance.SetUserInfo_IsClear();
+        SaveRecord(true);
+        GiveKeys(_KeyMoney);
+
+        yield return new WaitForSeconds(1.0f);
+
+        Time.timeScale = 1.0f;
+        _IsGameStop = true;
+        _ClearEffect.SetActive(true);
+        MonoSingleton<SoundManager>.instance.PlayEFMForAndroid(COMMONEFFCLIP.EFF_CLEAR_FIRWORK);
+
+        _ClearPopup.SetClearPopupInfo(_StageNum);
+        _ClearPopup.SkillUnLockToStage(_StageNum);
+        _ClearPopup._AddKey = _KeyMoney;
+        ShowPopup(_ClearPopup._parentPopupUI);
+        _ClearPopup.gameObject.SetActive(true);
+    }
+
+    IEnumerator OnGameFail(UserInfoType cause)
+    {
+        _IsGameOver = true;
+
+        MonoSingleton<GameInfoManager>.instance.SetUserInfo(cause, true);
+        if (cause == UserInfoType.ISDESTROY)
+        {
+            MonoSingleton<GameInfoManager>.instance.SetUserInfo(UserInfoType.DESTORY, 1);
+            StartEffectPlay(_ExplosionEff, _PlayerTrans.position);
+        }
+
+        if (_GameMode == GameMode.MULTIPLAY)
+            PhotonProtocol.instance.SendGameOverForEach(0);
+
+        // 무한 모드는 100 마일마다 키 하나
+        int temp_keys = 0;
+        if (_GameMode == GameMode.INFINITY)
+            temp_keys = (int)(infinitytemp * 0.01f);
+
+        SaveRecord(false);
+        if (temp_keys > 0)
+            GiveKeys(temp_keys);
+
+        yield return new WaitForSeconds(1.5f);
+
+        _IsGameStop = true;
+
+        if (_GameMode == GameMode.INFINITY)
+        {
+            _InfinityPopup.SetMileTxt_PosSetting(string.Format("{0:n1}", infinitytemp), infinitytemp);
+            _InfinityPopup._KeyValue = temp_keys;
+            _InfinityPopup._AddKey = temp_keys;
+            ShowPopup(_InfinityPopup._parentPopupUI);
+            _InfinityPopup.gameObject.SetActive(true);
+        }
+        else
+        {
+            _FailPopup.SetFailPopupInfo(_StageNum);
+            ShowPopup(_FailPopup._parentPopupUI);
+            _FailPopup.gameObject.SetActive(true);
+        }
+    }
+
+    // 이번 판 기록을 유저 정보에 더하고 저장한다
+    private void SaveRecord(bool isclear)
+    {
+        GameInfoManager temp_info = MonoSingleton<GameInfoManager>.instance;
+        UserInfo temp_user = MonoSingleton<UserDataManager>.instance._UserInfo;
+
+        temp_info.SetUserInfo(UserInfoType.PLAYTIME, _PlayTime);
+        temp_info.SetUserInfo(UserInfoType.CONSUME_OILCOUNT, (int)_ConsumeFuel);
+        StageClearedUserInfo temp_rec = temp_info._TempUserInfo;
+
+        temp_user._DestroyCnt += temp_rec._DestoryCnt;
+        temp_user._GetItemCnt += temp_rec._GetItemCnt;
+        temp_user._GetOilCnt += temp_rec._GetOilCnt;
+        temp_user._ConsumeOilCnt += temp_rec._ConsumeOilCnt;
+        temp_user._ComboCnt += temp_rec._ComboCnt;
+        temp_user._MaxCombo = Mathf.Max(temp_user._MaxCombo, temp_rec._MaxCombo);
+        temp_user._TotalPlayTime += temp_rec._PlayTime;
+        temp_user._TotalFeverCnt += temp_rec._FeverCnt;
+        temp_user._TotalCrashCnt += temp_rec._CrashCnt;
+
+        switch (_GameMode)
+        {
+            case GameMode.STAGE:
+                MonoSingleton<AnalyticsManager>.instance.SendStageData();
+                if (isclear)
+                {
+                    temp_user._ClearStageCnt++;
+                    temp_user._LastStage = Mathf.Max(temp_user._LastStage, _StageNum);
+                    temp_user._TotalScore += _CurGoalScore;
+
+                    if (temp_user._LStageInfo == null)
+                        temp_user._LStageInfo = new List<StageInfo>();
+                    while (temp_user._LStageInfo.Count < _StageNum)
+                        temp_user._LStageInfo.Add(new StageInfo { _StageID = temp_user._LStageInfo.Count + 1 });
+
+                    StageInfo temp_stage = temp_user._LStageInfo[_StageNum - 1];
+                    temp_stage._IsClear = true;
+                    temp_stage._MaxScore = Mathf.Max(temp_stage._MaxScore, _CurGoalScore);
+                }
+                else
+                    temp_user._FailStageCnt++;
+                break;
+
+            case GameMode.INFINITY:
+                temp_user._InfiBestMiles = Mathf.Max(temp_user._InfiBestMiles, infinitytemp);
+                temp_user._InfiTotalMiles += infinitytemp;
+                break;
+
+            case GameMode.MULTIPLAY:
+                temp_user._TotalPlayCnt++;
+                if (isclear)
+                {
+                    temp_user._WinCnt++;
+                    temp_user._WinningStreak++;
+                    temp_user._LosingStreak = 0;
+                }
+                else
+                {
+                    temp_user._LoseCnt++;
+                    temp_user._LosingStreak++;
+                    temp_user._WinningStreak = 0;
+                }
+                break;
+        }
+
+        temp_info._TempUserInfo = default(StageClearedUserInfo);
+        MonoSingleton<LocalDatabase>.instance.SetUserData();
+    }
+
+    private void GiveKeys(int keys)
+    {
+        GameInfoManager temp_info = MonoSingleton<GameInfoManager>.instance;
+
+        temp_info._AccumulateKeys = keys;
+        temp_info._TempUserKeyInfo._IsSaved = true;
+        temp_info._TempUserKeyInfo._KeyMoney = keys;
+        MonoSingleton<NetworkManager>.instance.EenewalUserData();
+    }
+
+    #endregion
+
+    #region 점수, 피버, 스킬
+
+    public void SetFever(bool isfever)
+    {
+        _IsFever = isfever;
+        if (!isfever)
+            return;
+
+        _IsFeverSkill = true;
+        MonoSingleton<GameInfoManager>.instance._IsNoOilFray = true;
+        StartCoroutine(OnFever());
+    }
+
+    // 피버가 끝나면 모은 피버 점수를 받는다
+    IEnumerator OnFever()
+    {
+        yield return new WaitForSeconds(_FeverTime);
+
+        _IsFever = false;
+        MonoSingleton<GameInfoManager>.instance.CalculateFeverScore(_PlayerTrans);
+
+        while (MonoSingleton<GameInfoManager>.instance._IsNoOilFray)
+            yield return null;
+
+        _IsFeverSkill = false;
+    }
+
+    // 오일을 밟으면 눌려 있던 인게임 버튼을 푼다
+    public void BtnReset()
+    {
+        MonoSingleton<GameInfoManager>.instance._IsBtnClick = false;
+    }
+
+    public void OnTimeUIScale()
+    {
+        TweenScale temp_ts = _TimeLabel.GetComponent<TweenScale>();
+        temp_ts.ResetToBeginning();
+        temp_ts.enabled = true;
+    }
+
+    #endregion
+
+    #region HUD, 이펙트 (MapPoolManager 의 풀에서)
+
+    public void AddGearHud(Transform trans, string score)
+    {
+        HudObject temp_hud = PopHud(_GearHud, trans);
+        temp_hud._NonSkill.SetActive(true);
+        temp_hud._Skill.SetActive(false);
+        temp_hud._label.text = score;
+    }
+
+    public void AddGearHudForSkill(Transform trans, string score)
+    {
+        HudObject temp_hud = PopHud(_GearHud, trans);
+        temp_hud._NonSkill.SetActive(false);
+        temp_hud._Skill.SetActive(true);
+        temp_hud._slabel.text = score;
+    }
+
+    public void GetItemCombo(Transform trans, int combo)
+    {
+        PopHud(_ComboHud, trans)._label.text = string.Format("x{0}", combo);
+    }
+
+    private HudObject PopHud(string name, Transform trans)
+    {
+        HudObject temp_hud = MonoSingleton<MapPoolManager>.instance.Instantiate(name).GetComponent<HudObject>();
+        temp_hud._target = trans;
+        temp_hud.StaticHudUI();
+        return temp_hud;
+    }
+
+    public void GetItemEffect(Item item, Vector3 pos, bool isfever)
+    {
+        StartEffectPlay(_ItemEff, pos);
+    }
+
+    public GameObject StartEffectPlay(string name, Vector3 pos)
+    {
+        GameObject obj = MonoSingleton<MapPoolManager>.instance.Instantiate(name);
+        obj.transform.position = pos;
+        obj.transform.localScale = Vector3.one;
+        StartCoroutine(ReturnEffect(obj));
+        return obj;
+    }
+
+    IEnumerator ReturnEffect(GameObject obj)
+    {
+        yield return _wait_effect;
+        MonoSingleton<MapPoolManager>.instance.Remove(obj, obj.name);
+    }
+
+    // VS 에서 장애물에 부딪히면 튕긴다
+    public void ShowCrushEffedct(Transform trans)
+    {
+        StartEffectPlay(_CrushEff, trans.position);
+        _PlayerAI.ChangeState(AI_Base.AISTATE.ACCIDENT);
+    }
+
+    public void ShowDestroyEnemyEffect(Transform trans, GameObject obj, float scale)
+    {
+        StartEffectPlay(_ExplosionEff, trans.position).transform.localScale = Vector3.one * scale;
+        obj.GetComponent<AI_Enemy>().ReturnToPool();
+    }
+
+    public void ShowDestroyObstacleEffect(Transform trans, GameObject obj, float scale)
+    {
+        StartEffectPlay(_ExplosionEff, trans.position).transform.localScale = Vector3.one * scale;
+        MonoSingleton<MapPoolManager>.instance.Remove(obj, obj.name);
+    }
+
+    public void ShowDestroyPlayerEffect_Multi(Transform trans, GameObject obj)
+    {
+        StartEffectPlay(_ExplosionEff, trans.position);
+    }
+
+    #endregion
+
+    #region VS (PhotonProtocol 이 상대 소식을 넘겨 준다)
+
+    public void UpdateRecvToStartGame(int state)
+    {
+        _IsMultiStart = true;
+        StartStage();
+    }
+
+    public void UpdataReceived(byte[] num)
+    {
+        _MapBlocks = num;
+    }
+
+    // 상대가 끝났으면 내가 이긴다
+    public void UpdataReceived(int state)
+    {
+        _MultiCar.OnCarDestroy();
+        _IsOtherPlayerOut = true;
+    }
+
+    public void UpdataReceived(int messageNum, float posX, float dist)
+    {
+        _MultiCar.SetCarInformation(messageNum, posX, dist - infinitytemp);
+    }
+
+    public void UpdataReceivedToStanding(double time)
+    {
+        MonoSingleton<GameInfoManager>.instance.temp_Ranking = StageTime >= time ? 1 : 2;
+    }
+
+    #endregion
+}
