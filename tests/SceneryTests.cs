@@ -27,6 +27,28 @@ public class SceneryTests : GameTest
         Near(new Vector3(0, 1, 7), curve.GetPoint(1f));
         Near(new Vector3(0, 0, -1), curve.GetDirection(0f));
         Near(new Vector3(1.5f, 0.5f, 0f), Bezier.GetPoint(curve.points[0], curve.points[1], curve.points[2], curve.points[3], 0.5f));
+
+        // the decorator spreads copies of its items evenly along a two-curve spline, facing along it
+        var spline = Make<BezierSpline>("Spline");
+        spline.transform.position = new Vector3(0, 0, 10);
+        spline.points = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(3, 0, 0),
+                                new Vector3(3, 0, 1), new Vector3(3, 0, 2), new Vector3(3, 0, 3) };
+        var road = new GameObject("Road");
+        road.SetActive(false);
+        var decorator = road.AddComponent<SplineDecorator>();
+        decorator.spline = spline;
+        decorator.frequency = 1;
+        decorator.lookForward = true;
+        decorator.items = new[] { new GameObject("Tree").transform, new GameObject("Lamp").transform, new GameObject("Sign").transform };
+        road.SetActive(true);
+
+        Assert.Equal(3, road.transform.childCount);
+        Near(new Vector3(0, 0, 10), road.transform.GetChild(0).position);   // start of the first curve
+        Near(new Vector3(3, 0, 10), road.transform.GetChild(1).position);   // where the curves meet
+        Near(new Vector3(3, 0, 13), road.transform.GetChild(2).position);   // end of the second curve
+        Near(Vector3.right, road.transform.GetChild(0).forward);
+        Near(Vector3.forward, road.transform.GetChild(1).forward);
+        Assert.Equal("Lamp(Clone)", road.transform.GetChild(1).name);
     }
 
     [Fact]
