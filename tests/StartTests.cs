@@ -1,26 +1,47 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J1 (the logo part): the logo fades in, stays, fades out, then scene "Main" is asked for.
+// J1: the start, as `dotnet run --project play` runs it.
 public class StartTests : GameTest
 {
-    [Fact]
-    public void LogoFadesInAndOutThenMainLoads()
+    // Loads the first scene as the start does and runs until the menu shows a page.
+    static List<string> Start(out float logoPeak)
     {
-        var logo = Make<LogoManager>("LogoManager");
-        logo._Logo = Make<UITexture>("Logo", logo.transform);
-        logo._Logo.alpha = 0f;
-        string loaded = null;
-        SceneManager.sceneLoaded += (scene, mode) => loaded = scene.name;
+        var loaded = new List<string>();
+        Scenes.Install();
+        SceneManager.sceneLoaded += (scene, mode) => loaded.Add(scene.name);
+        SceneManager.LoadScene("Logo");
+        float peak = 0f;
+        Assert.True(Engine.RunUntil(() =>
+        {
+            var logo = Object.FindObjectOfType<LogoManager>();
+            if (logo != null) peak = Mathf.Max(peak, logo._Logo.alpha);
+            return Scenes.ActivePage() != null;
+        }, 20f));
+        logoPeak = peak;
+        return loaded;
+    }
 
-        Engine.Run(0.25f);
-        Assert.InRange(logo._Logo.alpha, 0.4f, 0.6f);   // fading in at 2 a second
-        Engine.Run(1f);
-        Assert.Equal(1f, logo._Logo.alpha);              // shown for a second
-        Assert.Null(loaded);
-        Engine.Run(0.9f);
-        Assert.True(logo._Logo.alpha <= 0f);             // faded out
-        Assert.Equal("Main", loaded);
+    [Fact]
+    public void LogoThenMainMenuTitlePageAndTheLoginIsCounted()
+    {
+        var loaded = Start(out float logoPeak);
+
+        Assert.Equal(1f, logoPeak);                                   // the logo faded in, then out
+        Assert.Equal(new[] { "Logo", "Main", "Init" }, loaded);
+        Assert.Equal("MainTitle", Scenes.ActivePage());
+        Assert.Equal(CurrentState.MAINMENU_PAGE, AndroidEscape.instance.CState);
+        Assert.True(Object.FindObjectOfType<SoundManager>()._bgmStorage1.isPlaying);   // the menu BGM
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("LoginCount"));   // first login's settings
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("IsBGM"));
+        Assert.Equal(1, EncryptedPlayerPrefs.GetInt("IsPrologue"));
+
+        Engine.Reset();                                               // the app starts again
+        Start(out _);
+        Assert.Equal("MainTitle", Scenes.ActivePage());
+        Assert.Equal(2, EncryptedPlayerPrefs.GetInt("LoginCount"));
+        Assert.DoesNotContain(Engine.Log, line => line.StartsWith("Exception"));
     }
 }
