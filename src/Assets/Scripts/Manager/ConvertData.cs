@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 /*
@@ -24,46 +23,7 @@ public static class ConvertData
         using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(data)))
         {
             BinaryFormatter formatter = new BinaryFormatter();
-            formatter.Binder = new DataBinder();
             return formatter.Deserialize(ms);
-        }
-    }
-
-    // 게임 데이터와 기본 값/컬렉션 형식만 역직렬화를 허용한다.
-    private sealed class DataBinder : SerializationBinder
-    {
-        public override Type BindToType(string assemblyName, string typeName)
-        {
-            Type type = Type.GetType(typeName + ", " + assemblyName);
-            if (type == null || !IsAllowed(type))
-            {
-                throw new SerializationException("Type not allowed: " + typeName);
-            }
-            return type;
-        }
-
-        private bool IsAllowed(Type type)
-        {
-            if (type.IsArray)
-            {
-                return IsAllowed(type.GetElementType());
-            }
-            if (type.IsGenericType)
-            {
-                foreach (Type arg in type.GetGenericArguments())
-                {
-                    if (!IsAllowed(arg))
-                    {
-                        return false;
-                    }
-                }
-                type = type.GetGenericTypeDefinition();
-            }
-            if (type.Assembly == typeof(ConvertData).Assembly || type.IsPrimitive || type == typeof(string))
-            {
-                return true;
-            }
-            return type.Assembly == typeof(object).Assembly && type.Namespace == "System.Collections.Generic";
         }
     }
 }
