@@ -17,6 +17,15 @@ public class ISN_GameSaves
 {
     public static readonly ISN_GameSaves Instance = new ISN_GameSaves();
 
+    static ISN_GameSaves()
+    {
+        Engine.Resetting += () =>
+        {
+            ActionGameSaved = null;
+            ActionSavesFetched = null;
+        };
+    }
+
     public static event Action<GK_SaveResult> ActionGameSaved;
     public static event Action<GK_FetchResult> ActionSavesFetched;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 // 유저 정보 관리 (UserInfo), 업적 기준값
 public class UserDataManager : MonoSingleton<UserDataManager>
 {
-    public UserInfo _UserInfo;
+    public UserInfo _UserInfo = new UserInfo();         // 직렬화 필드 : 씬에서는 비어 있지 않다
 
     // 업적 기준값 : 오일 획득 (더 모아라)
     public int achievement_achi_04_1 = 10;
