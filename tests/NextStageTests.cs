@@ -2,14 +2,16 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J22: the cover fades, then the current stage number slides out and the next one slides in.
+// J22: after a clear, the next-stage screen opens on the stage just cleared: the cover fades, then that
+// stage's number slides out and the next one slides in.
 public class NextStageTests : GameTest
 {
     [Fact]
-    public void StageNumberAdvancesToTheNextStage()
+    public void StageNumberAdvancesFromTheClearedStageToTheNext()
     {
-        var mgr = Make<NextStageLoadMGR>("NextStageLoad");
-        mgr._Coverpanel = Make<UIPanel>("Cover", mgr.transform);
+        var screen = Scenes.Root("NextStageLoad");                        // hidden in the game scene
+        var mgr = screen.AddComponent<NextStageLoadMGR>();
+        mgr._Coverpanel = Make<UIPanel>("Cover", screen.transform);
         mgr._NumbersObj = new List<GameObject>();
         for (int i = 1; i <= 35; i++)
         {
@@ -18,8 +20,10 @@ public class NextStageTests : GameTest
             number.SetActive(false);
             mgr._NumbersObj.Add(number);
         }
-        Transform cur = mgr._NumbersObj[33].transform, next = mgr._NumbersObj[34].transform;
+        Transform cur = mgr._NumbersObj[2].transform, next = mgr._NumbersObj[3].transform;
 
+        screen.SetActive(true);                                           // as GameManager.StartLoading opens it
+        mgr.StartLoading(3, 4);
         Engine.Run(1f);
         Assert.True(cur.gameObject.activeSelf && next.gameObject.activeSelf);
         Assert.Equal(1f, mgr._Coverpanel.alpha);
@@ -29,5 +33,6 @@ public class NextStageTests : GameTest
         Engine.Run(3.6f);
         Assert.InRange(cur.localPosition.x, -5f, -4.95f);
         Assert.InRange(next.localPosition.x, 0f, 0.05f);
+        Assert.Equal(2, mgr._NumbersObj.FindAll(n => n.activeSelf).Count);   // no other stage number shows
     }
 }

@@ -25,8 +25,12 @@ public class StageBtn : MonoBehaviour
         _tweenscale.PlayForward();
     }
 
+    // 로딩 화면을 켜고 시작 (스테이지 번호는 1 부터, 버튼 글자와 같음)
     void OnTweenFinished()
     {
-        FindObjectOfType<LobbyCamera>().StartStage(_mStageNum);
+        LobbyCamera temp_camera = FindObjectOfType<LobbyCamera>();
+        temp_camera._LoadingObj.SetActive(true);
+        FindObjectOfType<LobbyPage>().SetLoadingTipText();
+        temp_camera.StartStage(_mStageNum + 1);
     }
 }

@@ -22,7 +22,6 @@ public class NextStageLoadMGR : MonoBehaviour
 
     void Start()
     {
-        ChangeNextStage(34, 35);
     }
 
     /// <summary>
