@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // J25: scenery moves or places its objects frame by frame as its code says.
@@ -49,6 +51,108 @@ public class SceneryTests : GameTest
         Near(Vector3.right, road.transform.GetChild(0).forward);
         Near(Vector3.forward, road.transform.GetChild(1).forward);
         Assert.Equal("Lamp(Clone)", road.transform.GetChild(1).name);
+
+        // the trail's points follow its object, each lagging behind the one before
+        var trailObj = Scenes.Root("Trail");
+        var line = trailObj.AddComponent<LineRenderer>();
+        var trail = trailObj.AddComponent<ManualTrail>();
+        trail.trailResolution = 3;
+        trail.offset = 0.5f;
+        trail.lagTime = 0.1f;
+        trailObj.SetActive(true);
+        Engine.Step();
+        Near(new Vector3(0, 0, 1), line.GetPosition(2));
+        trailObj.transform.position = new Vector3(2, 0, 0);
+        Engine.Step();
+        Near(new Vector3(2, 0, 0), line.GetPosition(0));
+        Assert.InRange(line.GetPosition(1).x, 0.01f, 1f);
+        Engine.Run(2f);
+        Near(new Vector3(2, 0, 1), line.GetPosition(2));
+
+        // the render queue changer only works in the editor: in play it removes itself
+        var changer = Make<LV0_RQChanger>("Sky");
+        var sky = changer._meshRender = changer.gameObject.AddComponent<MeshRenderer>();
+        changer._renderQueue = 3100;
+        Engine.Step();
+        Assert.True(changer == null);
+        Assert.Equal(2000, sky.material.renderQueue);
+
+        // a drag over the garage car's touch area turns the car; pressing shows its headlights
+        MonoSingleton<UserDataManager>.instance._UserInfo = new UserInfo();
+        var touchArea = Make<GCarController>("GCarMainTex");
+        var car = Scenes.Root("Car").AddComponent<Testrotation>();
+        Scenes.Fill(car);
+        car._LeftHeadLight.AddComponent<LensFlare>();
+        car._RightHeadLight.AddComponent<LensFlare>();
+        foreach (var f in typeof(Testrotation).GetFields().Where(f => f.FieldType == typeof(List<GameObject>)))
+            f.SetValue(car, new List<GameObject>());
+        car.gameObject.SetActive(true);
+        Engine.Step();
+        touchArea.SendMessage("OnPress", true);
+        touchArea.SendMessage("OnDrag", new Vector2(-20f, 0f));
+        Assert.InRange(car.transform.localEulerAngles.y, 9.9f, 10.1f);
+        Assert.True(car._LeftHeadLight.activeSelf && car._RightHeadLight.activeSelf);
+        touchArea.SendMessage("OnPress", false);
+        Assert.False(car._LeftHeadLight.activeSelf);
+    }
+
+    static GameObject CloudPrefab(string name)
+    {
+        var prefab = Engine.NewPrefab("Prefabs/Cloud/" + name);
+        prefab.tag = "Cloud";
+        prefab.AddComponent<Cloud>()._Mrenderer = prefab.AddComponent<MeshRenderer>();
+        return prefab;
+    }
+
+    [Fact]
+    public void CloudsDriftLeftAndBackAndReturnToThePool()
+    {
+        Scenes.Install();
+        SceneManager.LoadScene("Main");                  // the menu's managers, kept across scenes
+        Engine.Step();
+        SceneManager.LoadScene("NewInGame");
+        Engine.Step();
+        // the little of the in-game scene a cloud reads: the game mode, the game manager's state, the player's speed
+        GameInfoManager.instance._GameMode = GameMode.STAGE;
+        var game = Scenes.Root("GameManager").AddComponent<GameManager>();
+        game.enabled = false;                            // no stage is played here
+        game._PlayerAI = Scenes.Root("Player").AddComponent<AI_Player>();
+        game._PlayerAI.currentSpeed = 20f;
+        game._IsGamePlaying = true;
+        game.gameObject.SetActive(true);
+        var pool = Scenes.Root("MapPoolManager").AddComponent<MapPoolManager>();
+        foreach (var f in typeof(MapPoolManager).GetFields())
+            f.SetValue(pool, f.FieldType == typeof(int[]) ? new int[0] : (object)new GameObject[0]);
+        pool._CloudList = new[] { CloudPrefab("Cloud_1"), CloudPrefab("Cloud_2") };
+        pool._CloudNum = new[] { 1, 1 };
+        pool.gameObject.SetActive(true);
+        var manager = Make<CloudManager>("CloudManager");
+
+        Engine.Step();
+        var cloud = Object.FindObjectsOfType<Cloud>().Single();
+        Vector3 start = cloud.transform.position;
+        Assert.Equal(3f, start.y);
+        Assert.InRange(start.x, -5.1f, 10f);
+        Assert.InRange(start.z, 14.6f, 30f);
+        Assert.Equal(4000, cloud._Mrenderer.material.renderQueue);
+        Assert.InRange(cloud._Mrenderer.material.color.a, 0.58f, 0.59f);       // 150 of 255 below stage 30
+        Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.ShadowsOnly, cloud._Mrenderer.shadowCastingMode);
+
+        Engine.Run(0.5f);
+        Vector3 moved = cloud.transform.position - start;
+        Assert.InRange(moved.z, -10.1f, -9.9f);          // back at the player's speed
+        Assert.InRange(moved.x, -0.76f, -0.14f);         // left at its own 0.3 to 1.5 a second
+        game._IsGameStop = true;
+        start = cloud.transform.position;
+        Engine.Run(0.2f);
+        Assert.Equal(start, cloud.transform.position);   // stopped with the game
+        game._IsGameStop = false;
+
+        Assert.True(Engine.RunUntil(() => !cloud.gameObject.activeSelf, 3f));  // behind the player: back to the pool
+        Engine.Step();
+        var next = Object.FindObjectsOfType<Cloud>().Single();                  // and a new one ahead
+        Assert.Equal(1, manager._ExistentCloudCnt);
+        Assert.InRange(next.transform.position.z, 14.6f, 30f);
     }
 
     [Fact]
