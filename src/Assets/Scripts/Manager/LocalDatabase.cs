@@ -139,8 +139,8 @@ public class LocalDatabase : MonoSingleton<LocalDatabase>
                 case SystemLanguage.Portuguese:  _IsLanguage = 7;   break;
                 case SystemLanguage.Russian:     _IsLanguage = 8;   break;
                 case SystemLanguage.Spanish:     _IsLanguage = 6;   break;
-                case SystemLanguage.ChineseSimplified:  _IsLanguage = 3; break;
-                case SystemLanguage.ChineseTraditional: _IsLanguage = 4; break;
+                case SystemLanguage.ChineseSimplified:  _IsLanguage = 4; break;
+                case SystemLanguage.ChineseTraditional: _IsLanguage = 3; break;
             }
 
             SaveData_TypeInt("IsLanguage", _IsLanguage);
