@@ -164,6 +164,7 @@ namespace UnityEngine
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.Attach(go);
                 if (c is Behaviour b) ((Behaviour)copy).m_Enabled = b.m_Enabled;
+                if (c is Collider col) { ((Collider)copy).m_Enabled = col.m_Enabled; ((Collider)copy).isTrigger = col.isTrigger; }
                 map[c] = copy;
             }
             foreach (var child in src.transform.m_Children.ToArray())

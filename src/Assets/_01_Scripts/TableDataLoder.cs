@@ -17,6 +17,19 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
         foreach (StageData data in Load<List<StageData>>("StageData"))
             gdm._Stagedata[data._index] = data;
 
+        //스테이지가 가리키는 맵 블록 위 오브젝트 가중치 (차 종류, 차 성향, 아이템, 장애물)
+        foreach (CarTypeData data in Load<List<CarTypeData>>("CarType"))
+            gdm._Cartypedata[data._index] = data;
+
+        foreach (CarPassiveData data in Load<List<CarPassiveData>>("CarPassive"))
+            gdm._CarPassivedata[data._index] = data;
+
+        foreach (ItempropData data in Load<List<ItempropData>>("Itemprop"))
+            gdm._ItempropData[data._index] = data;
+
+        foreach (ObstacleData data in Load<List<ObstacleData>>("Obstacle"))
+            gdm._ObstacleData[data._index] = data;
+
         foreach (StageMapPosData data in Load<List<StageMapPosData>>("StageMapPos"))
             gdm._StageMapPosData[data._index] = data;
 

@@ -80,6 +80,9 @@ public class GameManager : MonoSingleton<GameManager>
     private float                   temp_sendTime;
     private byte[]                  _MapBlocks = new byte[100]; // 맵 블록 순서 (VS 는 방장 것)
     private int                     _MapBlockIdx;
+    private List<string>            _SpawnNames = new List<string>();   // 맵 블록 위에 놓을 것들 (풀 이름)
+    private List<int>               _SpawnWeights = new List<int>();
+    private List<int>               _PassiveWeights;                    // 차 성향 (AI_Enemy.PassiveType 순서)
     private WaitForSeconds          _wait_effect = new WaitForSeconds(2.0f);
 
     private const string            _GearHud = "HudObject";
@@ -132,6 +135,15 @@ public class GameManager : MonoSingleton<GameManager>
         _Magnet = !temp_user._IsMagnet;
         _MagnetDistance = temp_data._MagnetSkillData[temp_user._MagnetLevel]._fvalue;
         _SwipeMotions.Init();
+
+        // 맵 블록 위에 놓을 것 : 아이템(스테이지만), 장애물(VS 는 없다), 차. 가중치는 스테이지가 가리키는 테이블에서
+        MapPoolManager temp_pool = MonoSingleton<MapPoolManager>.instance;
+        if (_GameMode == GameMode.STAGE)
+            AddSpawn(temp_pool._ItemList, temp_data._ItempropData[temp_stage._itemprob]._weightList);
+        if (_GameMode != GameMode.MULTIPLAY)
+            AddSpawn(temp_pool._ObstacleList, temp_data._ObstacleData[temp_stage._obstacleindex]._weightList);
+        AddSpawn(temp_pool._CarGeneralList, temp_data._Cartypedata[temp_stage._cartypeindex]._probabilityList);
+        _PassiveWeights = temp_data._CarPassivedata[temp_stage._carpassive]._probabilityList;
 
         temp_info.SetUserInfo(UserInfoType.STAGE, _StageNum);
 
@@ -237,6 +249,54 @@ public class GameManager : MonoSingleton<GameManager>
 
         _LastMap = obj.transform;
         _ExistentMapCnt++;
+        CreateObject(obj.transform);
+    }
+
+    private void AddSpawn(GameObject[] list, List<int> weights)
+    {
+        for (int i = 0; i < list.Length; i++)
+        {
+            _SpawnNames.Add(list[i].name);
+            _SpawnWeights.Add(weights[i]);
+        }
+    }
+
+    // 오브젝트 자리(_ObjPosList) 하나를 맵 블록에 대고, 자리마다 가중치대로 하나를 풀에서 꺼내 놓는다.
+    // 장애물은 스스로 움직이지 않으니 맵 블록에 붙인다 (풀로 돌아갈 때 떨어진다)
+    private void CreateObject(Transform map)
+    {
+        MapPoolManager temp_pool = MonoSingleton<MapPoolManager>.instance;
+        GameObject temp_objpos = temp_pool.Instantiate(temp_pool._ObjPosList[Random.Range(0, temp_pool._ObjPosList.Length)].name);
+        temp_objpos.transform.position = map.position;
+
+        foreach (Transform temp_spot in temp_objpos.transform)
+        {
+            GameObject obj = temp_pool.Instantiate(_SpawnNames[Pick(_SpawnWeights)]);
+            obj.transform.position = temp_spot.position;
+
+            if (obj.CompareTag("Obstacle"))
+                obj.transform.parent = map;
+            else if (obj.CompareTag("Enemy"))
+                obj.GetComponent<AI_Enemy>().SetPassive((AI_Enemy.PassiveType)Pick(_PassiveWeights));
+        }
+        temp_pool.Remove(temp_objpos, temp_objpos.name);
+    }
+
+    // 가중치대로 하나 고르기
+    private int Pick(List<int> weights)
+    {
+        int temp_total = 0;
+        for (int i = 0; i < weights.Count; i++)
+            temp_total += weights[i];
+
+        int temp_rand = Random.Range(0, temp_total);
+        for (int i = 0; i < weights.Count; i++)
+        {
+            temp_rand -= weights[i];
+            if (temp_rand < 0)
+                return i;
+        }
+        return 0;
     }
 
     #region 시작, 일시정지, 다시하기
@@ -495,7 +555,28 @@ public class GameManager : MonoSingleton<GameManager>
 
         _IsFeverSkill = true;
         MonoSingleton<GameInfoManager>.instance._IsNoOilFray = true;
+        CreateFeverItem();
         StartCoroutine(OnFever());
+    }
+
+    // 맵 블록의 피버 자리(FeverPos)마다 피버 기어를 놓는다. 피버가 끝나면 GameInfoManager 가 거둬 간다
+    private void CreateFeverItem()
+    {
+        MapPoolManager temp_pool = MonoSingleton<MapPoolManager>.instance;
+        foreach (FeverPos temp_pos in FindObjectsOfType<FeverPos>())
+        {
+            foreach (FeverItem temp_item in temp_pos._ItemList)
+            {
+                if (temp_item._IsCreate)
+                    continue;
+
+                temp_item._IsCreate = true;
+                GameObject obj = temp_pool.Instantiate(temp_pool._ItemList[0].name);
+                obj.transform.position = temp_item._Trans.position;
+                obj.GetComponent<AI_Item>()._IsFeverVer = true;
+                MonoSingleton<GameInfoManager>.instance.ReadyFeverItemRemove(obj);
+            }
+        }
     }
 
     // 피버가 끝나면 모은 피버 점수를 받는다

@@ -146,6 +146,25 @@ public class AI_Player : AI_Base
         yield return null;
     }
 
+    // 적 차와 부딪히면 : 부스터 중이면 적 차가 터지고, 아니면 적 차는 옆으로 튕기고 내 차가 터진다 (피버 중에는 지나간다)
+    void OnCollisionEnter(Collision col)
+    {
+        if (!col.gameObject.CompareTag("Enemy") || _IsDie || _gameManagerInstance._IsFever)
+            return;
+
+        AI_Enemy temp_enemy = col.gameObject.GetComponent<AI_Enemy>();
+        if (_gameManagerInstance._IsInvincibility)
+        {
+            temp_enemy.ChangeState(AISTATE.DESTORY);
+            return;
+        }
+
+        temp_enemy.IsRightAvoid = temp_enemy.Trans.position.x > Trans.position.x;
+        temp_enemy.ChangeState(AISTATE.ACCIDENT);
+        GameCamera.instance.HitShake();
+        ChangeState(AISTATE.DESTORY);
+    }
+
     bool IsLeftTouch()
     {
         return Input.GetTouch(0).position.x < Screen.width * 0.5f;

@@ -1,0 +1,114 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Analytics;
+using Xunit;
+using static InGameScene;
+
+// J16: a stage from StageData ends in a clear (goal score) or a fail (destroyed, oil, time); pause, resume, continue,
+// replay, next stage and the back button.
+public class StageTests : GameTest
+{
+    static GameObject Player => GameManager.instance._PlayerTrans.gameObject;
+
+    static string Cause() => (string)Analytics.Events.Last().data["CauseFail"];
+
+    [Fact]
+    public void ReachingTheGoalClearsWithKeysRecordSkillUnlockAndNextStage()
+    {
+        var gm = Load(GameMode.STAGE, 4);
+        var user = UserDataManager.instance._UserInfo;
+        int keys = user._KeyMoney;
+        Assert.Equal((60f, 50f, 600), (gm.StageTime, gm.CurFuel, gm._MaxGoalScore));   // stage 4's data
+        Start(gm);
+        for (int i = 0; i < 11; i++) Hit(Player, AtPlayer("Item_Gear"));   // 10 + 20 + … + 110 with the combo
+        Assert.True(Engine.RunUntil(() => gm._ClearPopup.gameObject.activeInHierarchy && gm._ClearEffect.activeSelf, 5f));
+        Assert.Equal(CurrentState.INGAME_RESULT, AndroidEscape.instance.CState);
+        Engine.Run(0.6f);
+        Assert.NotEmpty(Active("KeyEffect"));                    // keys fly in while they are counted
+        Engine.Run(2f);
+        Assert.Equal("13", gm._ClearPopup._KeyText.text);
+        Assert.Equal((keys + 13, 4, true), (user._KeyMoney, user._LastStage, user._LStageInfo[3]._IsClear));
+        Assert.False(user._IsBooster || user._IsSlow);         // stage 4 unlocks booster and slow
+        var saved = LocalDatabase.instance.GetUserData();
+        Assert.Equal((4, keys + 13, false), (saved._LastStage, saved._KeyMoney, saved._IsBooster));
+        Assert.Equal(("Stage_4_Data", true), (Analytics.Events.Last().name, Analytics.Events.Last().data["IsClear"]));
+
+        gm._ClearPopup.SendMessage("OnNextStageBtn");            // its button
+        Assert.True(gm._NextStageLoad.gameObject.activeSelf);
+        gm = Next(gm);
+        Assert.Equal((5, 700), (gm._StageNum, gm._MaxGoalScore));
+    }
+
+    [Fact]
+    public void DestroyedOutOfOilOrOutOfTimeFailsAndReplays()
+    {
+        var gm = Load(GameMode.STAGE, 1);
+        var user = UserDataManager.instance._UserInfo;
+        Start(gm);
+        Hit(Player, AtPlayer("Obstacle_OBSTACLE"));
+        Assert.True(Engine.RunUntil(() => gm._FailPopup.gameObject.activeInHierarchy, 2f));
+        Assert.Equal("폭파", Cause());                            // destroyed
+        Assert.Equal((1, 1), (user._FailStageCnt, user._DestroyCnt));
+        Assert.Equal(CurrentState.INGAME_RESULT, AndroidEscape.instance.CState);
+
+        gm._FailPopup.SendMessage("OnReplayBtn");                // no ad before the 4th replay
+        gm = Next(gm);
+        Assert.Equal(1, user._ADsCount);
+        Start(gm);
+        Engine.Run(49f);
+        Assert.False(gm._IsGameOver);
+        Assert.True(Engine.RunUntil(() => gm._FailPopup.gameObject.activeInHierarchy, 3f));
+        Assert.Equal("오일부족", Cause());                         // 50 oil last 50 s
+
+        gm._FailPopup.SendMessage("OnReplayBtn");
+        gm = Next(gm);
+        Start(gm);
+        Engine.Run(20f);
+        for (int i = 0; i < 3; i++) Hit(Player, AtPlayer("Item_Oil"));   // 30 + 15 oil last beyond the 60 s
+        Engine.Run(39f);
+        Assert.False(gm._IsGameOver);
+        Assert.True(Engine.RunUntil(() => gm._FailPopup.gameObject.activeInHierarchy, 3f));
+        Assert.Equal("시간부족", Cause());
+        Assert.Equal(3, user._FailStageCnt);
+    }
+
+    [Fact]
+    public void PauseResumeContinueAndTheBackButton()
+    {
+        var gm = Load(GameMode.STAGE, 1);
+        var popup = gm._PopupObject.GetComponent<PopupUI>();
+        Start(gm);
+        Engine.Run(0.5f);
+        Assert.False(popup.gameObject.activeSelf);               // the start popup slid away
+
+        Back();                                                  // INGAME: pause
+        Assert.Equal(CurrentState.INGAME_POPUP, AndroidEscape.instance.CState);
+        Assert.True(popup.gameObject.activeSelf && GameInfoManager.instance._IsPause);
+        float time = gm.StageTime, z = gm._LastMap.position.z;
+        Engine.Run(1f);
+        Assert.Equal((time, z), (gm.StageTime, gm._LastMap.position.z));   // the road and the clock stand still
+        Back();                                                  // INGAME_POPUP: resume
+        Engine.Run(0.5f);
+        Assert.Equal(CurrentState.INGAME, AndroidEscape.instance.CState);
+        Assert.False(popup.gameObject.activeSelf || GameInfoManager.instance._IsPause);
+        Assert.True(gm.StageTime < time && gm._LastMap.position.z < z);
+        Back();
+        popup.PopupButton(PopupBtn.RESUME);                      // its resume button (NGUI's event)
+        Assert.True(gm._IsGamePlaying);
+
+        Hit(Player, AtPlayer("Obstacle_OBSTACLE"));
+        Engine.Run(1.6f);
+        gm._FailPopup._parentPopupUI.PopupButton(PopupBtn.CONTINUE);   // on from there, time and oil refilled
+        Engine.Run(0.5f);
+        Assert.False(gm._FailPopup.gameObject.activeInHierarchy || gm._IsGameOver || gm.IsPlayerDie);
+        Assert.Equal(CurrentState.INGAME, AndroidEscape.instance.CState);
+        Assert.InRange(gm.StageTime, 59f, 60f);
+        Assert.InRange(gm.CurFuel, 49f, 50f);
+
+        Hit(Player, AtPlayer("Obstacle_OBSTACLE"));
+        Engine.Run(1.6f);
+        Back();                                                  // INGAME_RESULT: back to the menu
+        Assert.False(gm._ClearEffect.activeSelf);
+        Assert.True(Engine.RunUntil(() => Scenes.ActivePage() != null, 5f));
+    }
+}
