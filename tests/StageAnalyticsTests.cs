@@ -7,7 +7,7 @@ using Xunit;
 public class StageAnalyticsTests : GameTest
 {
     [Fact]
-    public void TimeRunningOutSendsStageDataWithTheCause()
+    public void RunningOutOfOilSendsStageDataWithTheCause()
     {
         ServiceScene.StartMenu();
         var game = ServiceScene.PlayStage(1);
@@ -15,10 +15,10 @@ public class StageAnalyticsTests : GameTest
 
         var sent = Assert.Single(Analytics.Events);
         Assert.Equal("Stage_1_Data", sent.name);
-        Assert.Equal("시간부족", sent.data["CauseFail"]);
+        Assert.Equal("오일부족", sent.data["CauseFail"]);
         Assert.Equal(false, sent.data["IsClear"]);
-        Assert.InRange((float)sent.data["PlayTime"], 59.9f, 60.1f);
-        Assert.Equal(60, sent.data["ConsumeOil"]);
+        Assert.InRange((float)sent.data["PlayTime"], 49.9f, 50.1f);
+        Assert.Equal(50, sent.data["ConsumeOil"]);
         ServiceScene.NoExceptions();
     }
 
