@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => m_Properties[name] = value;
         public void SetTexture(string name, Texture value) => m_Properties[name] = value;
-        public Texture GetTexture(string name) => m_Properties.TryGetValue(name, out var t) ? (Texture)t : null;
     }
 
     public class Renderer : Component
@@ -88,7 +87,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         /// <summary>The clips started with PlayOneShot, in order (the host's record of effects played).</summary>

@@ -126,11 +126,7 @@ namespace UnityEngine
             foreach (var t in go.transform.SelfAndDescendants())
             {
                 var g = t.gameObject;
-                if (s_Known.Add(g))
-                {
-                    s_Objects.Add(g);
-                    g.m_Scene = SceneManager.CreationScene;
-                }
+                if (s_Known.Add(g)) s_Objects.Add(g);
             }
         }
 

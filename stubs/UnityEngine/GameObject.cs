@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -16,7 +15,6 @@ namespace UnityEngine
         internal bool m_DontDestroy;
         internal bool m_IsAsset;
         internal string m_Tag = "Untagged";
-        internal Scene m_Scene;
         readonly Transform m_Transform;
 
         public int layer;
@@ -41,8 +39,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
 
         public GameObject gameObject => this;
-
-        public Scene scene => m_Scene;
 
         public bool activeSelf => m_ActiveSelf;
 
@@ -194,7 +190,5 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.SceneObjects().FirstOrDefault(g => g.m_Tag == tag && g.activeInHierarchy);
 
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.SceneObjects().Where(g => g.m_Tag == tag && g.activeInHierarchy).ToArray();
     }
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get => m_Name; set => m_Name = value; }
 
-        public int GetInstanceID() => m_Id;
-
         internal bool IsAlive => !m_Destroyed;
 
         public static bool operator ==(Object a, Object b)

@@ -26,39 +26,18 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal int m_Handle;
         internal string m_Name;
 
         public string name => m_Name;
-        public bool isLoaded
-        {
-            get
-            {
-                int handle = m_Handle;
-                return handle != 0 && SceneManager.s_Loaded.Any(s => s.m_Handle == handle);
-            }
-        }
-        public bool IsValid() => m_Handle != 0;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            int handle = m_Handle;
-            return Engine.SceneObjects().Where(g => g.transform.parent == null && g.m_Scene.m_Handle == handle).ToArray();
-        }
     }
 
     public static class SceneManager
     {
-        static int s_NextHandle;
-        internal static readonly List<Scene> s_Loaded = new List<Scene>();
         static Scene s_Active;
-        static Scene? s_Creating;
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> s_Pending = new List<(string, LoadSceneMode, AsyncOperation)>();
 
         /// <summary>Raised after a scene loads: the host makes the scene's objects here.</summary>
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        internal static Scene CreationScene => s_Creating ?? s_Active;
 
         public static Scene GetActiveScene() => s_Active;
 
@@ -98,27 +77,21 @@ namespace UnityEngine.SceneManagement
 
         static void Load(string name, LoadSceneMode mode)
         {
-            var scene = new Scene { m_Handle = ++s_NextHandle, m_Name = name };
+            var scene = new Scene { m_Name = name };
             if (mode == LoadSceneMode.Single)
             {
                 foreach (var go in Engine.SceneObjects().Where(g => g.transform.parent == null && !g.m_DontDestroy).ToArray())
                     if (go.IsAlive) Engine.DestroyNow(go);
-                s_Loaded.Clear();
                 s_Active = scene;
                 Time.LevelLoaded();
             }
-            s_Loaded.Add(scene);
-            s_Creating = scene;
-            try { sceneLoaded?.Invoke(scene, mode); }
-            finally { s_Creating = null; }
+            sceneLoaded?.Invoke(scene, mode);
         }
 
         internal static void Clear()
         {
-            s_Loaded.Clear();
             s_Pending.Clear();
             s_Active = default;
-            s_Creating = null;
             sceneLoaded = null;
         }
     }
