@@ -34,6 +34,28 @@ public class AchievementTests : GameTest
     }
 
     [Fact]
+    public void AResultReportsTheRecordToBothLeaderboardsWhileSignedIn()
+    {
+        ServiceScene.StartMenu();
+        var game = ServiceScene.PlayStage(1);
+        int first = game._MaxGoalScore;
+        game.CurGoalScore = first;
+        Engine.Step();
+        Assert.Empty(Social.Scores);                           // signed out: nothing is sent
+        Assert.Empty(GameCenterManager.ReportedScores);
+
+        Social.HostSignIn("ann");
+        GameCenterManager.HostSignIn("ann");
+        game = ServiceScene.PlayStage(2);
+        game.CurGoalScore = game._MaxGoalScore;
+        Engine.Step();
+        Assert.Equal(first + game._MaxGoalScore, User._TotalScore);
+        Assert.Equal(User._TotalScore, Social.Scores["stage"]);
+        Assert.Equal(User._TotalScore, GameCenterManager.ReportedScores.Single(s => s.LeaderboardId == "stage").LongScore);
+        ServiceScene.NoExceptions();
+    }
+
+    [Fact]
     public void TitleButtonsSignInFirstThenShowLeaderboardsAndAchievements()
     {
         var menu = ServiceScene.StartMenu();

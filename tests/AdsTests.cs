@@ -61,16 +61,16 @@ public class AdsTests : GameTest
         Assert.Equal(0, User._ADsCount);
 
         User._ADsCount = 4;
-        game = CrashAndReplay(next);                           // no ad ready: no replay
-        Assert.Equal(next, game);
-        Assert.Equal(0, User._ADsCount);
-
-        User._ADsCount = 4;
-        User._IsNoADs = true;
-        game._FailPopup.OnReplayBtn();                         // ads removed: straight to the stage
-        Engine.Step();
-        Assert.NotEqual(game, GameManager.instance);
+        game = CrashAndReplay(next);                           // no ad ready: the stage again at once
+        Assert.NotEqual(next, game);
         Assert.Equal(5, User._ADsCount);
+
+        Advertisement.HostMakeReady("rewardedVideo", ShowResult.Finished);
+        User._IsNoADs = true;
+        next = CrashAndReplay(game);                           // ads removed: straight to the stage
+        Assert.NotEqual(game, next);
+        Assert.True(Advertisement.IsReady("rewardedVideo"));
+        Assert.Equal(6, User._ADsCount);
         ServiceScene.NoExceptions();
     }
 

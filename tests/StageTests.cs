@@ -12,10 +12,19 @@ public class StageTests : GameTest
 
     static string Cause() => (string)Analytics.Events.Last().data["CauseFail"];
 
+    static void Swipe(float fromY, float toY)
+    {
+        foreach (var (y, phase) in new[] { (fromY, TouchPhase.Began), (toY, TouchPhase.Ended) })
+        {
+            Input.HostTouch(new Touch { position = new Vector2(540f, y), phase = phase });
+            Engine.Step();
+        }
+    }
+
     [Fact]
     public void ReachingTheGoalClearsWithKeysRecordSkillUnlockAndNextStage()
     {
-        var gm = Load(GameMode.STAGE, 4);
+        var gm = Load(GameMode.STAGE, 4, user => user._BoosterLevel = 1);   // bought in the garage
         var user = UserDataManager.instance._UserInfo;
         int keys = user._KeyMoney;
         Assert.Equal((60f, 50f, 600), (gm.StageTime, gm.CurFuel, gm._MaxGoalScore));   // stage 4's data
@@ -32,11 +41,34 @@ public class StageTests : GameTest
         var saved = LocalDatabase.instance.GetUserData();
         Assert.Equal((4, keys + 13, false), (saved._LastStage, saved._KeyMoney, saved._IsBooster));
         Assert.Equal(("Stage_4_Data", true), (Analytics.Events.Last().name, Analytics.Events.Last().data["IsClear"]));
+        Assert.Equal((12, 12), (user._MaxCombo, Analytics.Events.Last().data["MaxCombo"]));   // unbroken: the game's own counter
 
         gm._ClearPopup.SendMessage("OnNextStageBtn");            // its button
         Assert.True(gm._NextStageLoad.gameObject.activeSelf);
         gm = Next(gm);
         Assert.Equal((5, 700), (gm._StageNum, gm._MaxGoalScore));
+        Start(gm);
+        Engine.Run(3.5f);                                        // the booster's gauge past 3
+        Swipe(900f, 1500f);                                      // up: the Next button's pause is over
+        Assert.True(gm._IsInvincibility);
+
+        gm._PlayerAI.ChangeState(AI_Base.AISTATE.DESTORY);
+        Assert.True(Engine.RunUntil(() => gm._FailPopup.gameObject.activeInHierarchy, 3f));
+        Assert.Equal(0, GameInfoManager.instance._AccumulateKeys);   // no keys: the menu won't count stage 4's again
+    }
+
+    [Fact]
+    public void NextOnTheTablesLastStageGoesBackToTheMenu()
+    {
+        var gm = Load(GameMode.STAGE, 30);
+        Assert.False(GameDataManager.instance._Stagedata.ContainsKey(30));
+        Start(gm);
+        gm.CurGoalScore = gm._MaxGoalScore;
+        Assert.True(Engine.RunUntil(() => gm._ClearPopup.gameObject.activeInHierarchy, 3f));
+        gm._ClearPopup.SendMessage("OnNextStageBtn");
+        Assert.True(Engine.RunUntil(() => Scenes.ActivePage() != null, 5f));
+        Assert.Equal(30, GameInfoManager.instance._mCurStage);
+        Assert.DoesNotContain(Engine.Log, line => line.StartsWith("Exception"));
     }
 
     [Fact]
@@ -107,6 +139,10 @@ public class StageTests : GameTest
 
         Hit(Player, AtPlayer("Obstacle_OBSTACLE"));
         Engine.Run(1.6f);
+        var sent = Analytics.Events.Select(e => e.data).ToArray();   // each result its own stretch, under its stage
+        Assert.Equal(new[] { "Stage_1_Data", "Stage_1_Data" }, Analytics.Events.Select(e => e.name));
+        Assert.InRange((float)sent[1]["PlayTime"], 0.5f, 0.6f);
+        Assert.Equal((float)sent[0]["PlayTime"] + (float)sent[1]["PlayTime"], UserDataManager.instance._UserInfo._TotalPlayTime, 3);
         Back();                                                  // INGAME_RESULT: back to the menu
         Assert.False(gm._ClearEffect.activeSelf);
         Assert.True(Engine.RunUntil(() => Scenes.ActivePage() != null, 5f));

@@ -158,6 +158,11 @@ public class GPGSManager : MonoSingleton<GPGSManager>
         Social.ShowLeaderboardUI();
     }
 
+    public void ReportScore(long score, string id)
+    {
+        Social.ReportScore(score, id, (bool success) => { });
+    }
+
     public void ShowSpecificLeaderboard()
     {
         PlayGamesPlatform.Instance.ShowLeaderboardUI(LeaderboardID);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Social API as Google Play Games serves it (not available here): no local user is
 // signed in until the host or a test calls Social.HostSignIn; HostSignOut signs them out again. Authenticate
-// answers whether a user is signed in. While signed in, achievement progress is recorded in Social.Achievements.
+// answers whether a user is signed in. While signed in, achievement progress is recorded in Social.Achievements
+// and leaderboard scores in Social.Scores.
 using System;
 using System.Collections.Generic;
 
@@ -24,12 +25,16 @@ namespace UnityEngine
         /// <summary>Achievement progress (0-100) reported while signed in, by id.</summary>
         public static readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
 
+        /// <summary>The last score reported while signed in, by leaderboard id.</summary>
+        public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+
         static Social()
         {
             Engine.Resetting += () =>
             {
                 HostSignOut();
                 Achievements.Clear();
+                Scores.Clear();
             };
         }
 
@@ -50,6 +55,13 @@ namespace UnityEngine
         {
             if (localUser.authenticated)
                 Achievements[achievementID] = Math.Max(progress, Achievements.GetValueOrDefault(achievementID));
+            callback(localUser.authenticated);
+        }
+
+        public static void ReportScore(long score, string board, Action<bool> callback)
+        {
+            if (localUser.authenticated)
+                Scores[board] = score;
             callback(localUser.authenticated);
         }
 

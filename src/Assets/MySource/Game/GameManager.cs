@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.Advertisements;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -304,6 +305,7 @@ public class GameManager : MonoSingleton<GameManager>
     public void StartStage()
     {
         _IsGamePlaying = true;
+        MonoSingleton<GameInfoManager>.instance._IsPause = false;   // 다음 스테이지 버튼이 걸어 둔 일시정지를 푼다
         MonoSingleton<AndroidEscape>.instance.CState = CurrentState.INGAME;
         _PlayerAI.ChangeState(AI_Base.AISTATE.DRIVING);
 
@@ -344,11 +346,11 @@ public class GameManager : MonoSingleton<GameManager>
         SceneManager.LoadScene("NewInGame");
     }
 
-    // 광고 제거가 아니면 4판마다 광고를 보고 다시 한다
+    // 광고 제거가 아니면 4판마다 광고를 보고 다시 한다 (볼 광고가 없으면 바로 다시)
     public void ShowAdsReplayGame()
     {
         if (!MonoSingleton<UserDataManager>.instance._UserInfo._IsNoADs && MonoSingleton<NetworkManager>.instance.CheckNetwork()
-            && MonoSingleton<GameInfoManager>.instance.ShowADsCount())
+            && MonoSingleton<GameInfoManager>.instance.ShowADsCount() && Advertisement.IsReady("rewardedVideo"))
         {
             MonoSingleton<UserDataManager>.instance._UserInfo._ADsCount = 0;
             MonoSingleton<LocalDatabase>.instance.SetUserData();
@@ -362,9 +364,14 @@ public class GameManager : MonoSingleton<GameManager>
         }
     }
 
-    // 다음 스테이지 : 스테이지 번호가 넘어가는 걸 보여 주고 불러온다
+    // 다음 스테이지 : 스테이지 번호가 넘어가는 걸 보여 주고 불러온다. 마지막 스테이지 다음은 메뉴로
     public void StartLoading(int curstage, int nextstage)
     {
+        if (!MonoSingleton<GameDataManager>.instance._Stagedata.ContainsKey(nextstage - 1))
+        {
+            _ClearPopup.OnStageBtn();
+            return;
+        }
         MonoSingleton<GameInfoManager>.instance._mCurStage = nextstage;
         MonoSingleton<GameInfoManager>.instance._TempUserInfo = default(StageClearedUserInfo);
 
@@ -470,8 +477,13 @@ public class GameManager : MonoSingleton<GameManager>
         GameInfoManager temp_info = MonoSingleton<GameInfoManager>.instance;
         UserInfo temp_user = MonoSingleton<UserDataManager>.instance._UserInfo;
 
+        temp_info.SetUserInfo(UserInfoType.STAGE, _StageNum);
         temp_info.SetUserInfo(UserInfoType.PLAYTIME, _PlayTime);
         temp_info.SetUserInfo(UserInfoType.CONSUME_OILCOUNT, (int)_ConsumeFuel);
+        temp_info.SetUserInfo(UserInfoType.MAXCOMBOCOUNT, _maxcombocnt);
+        temp_info._AccumulateKeys = 0;                           // 키를 못 받은 판은 0
+        _PlayTime = 0f;                                          // 이어하기 뒤의 결과는 그 뒤 구간만 남긴다
+        _ConsumeFuel = 0f;
         StageClearedUserInfo temp_rec = temp_info._TempUserInfo;
 
         temp_user._DestroyCnt += temp_rec._DestoryCnt;
@@ -505,11 +517,13 @@ public class GameManager : MonoSingleton<GameManager>
                 }
                 else
                     temp_user._FailStageCnt++;
+                ReportLeaderBoard(temp_user._TotalScore, "stage");
                 break;
 
             case GameMode.INFINITY:
                 temp_user._InfiBestMiles = Mathf.Max(temp_user._InfiBestMiles, infinitytemp);
                 temp_user._InfiTotalMiles += infinitytemp;
+                ReportLeaderBoard((long)temp_user._InfiBestMiles, "infinity");
                 break;
 
             case GameMode.MULTIPLAY:
@@ -526,11 +540,19 @@ public class GameManager : MonoSingleton<GameManager>
                     temp_user._LosingStreak++;
                     temp_user._WinningStreak = 0;
                 }
+                ReportLeaderBoard(temp_user._WinCnt, "versus");
                 break;
         }
 
         temp_info._TempUserInfo = default(StageClearedUserInfo);
         MonoSingleton<LocalDatabase>.instance.SetUserData();
+    }
+
+    // 기록을 리더보드에 (게임센터, 구글 플레이 게임 : 로그인해 있을 때만 올라간다)
+    private void ReportLeaderBoard(long score, string id)
+    {
+        MonoSingleton<AGCManager>.instance.SetLeaderBoard(score, id);
+        MonoSingleton<GPGSManager>.instance.ReportScore(score, id);
     }
 
     private void GiveKeys(int keys)
