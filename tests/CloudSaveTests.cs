@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -11,27 +12,47 @@ public class CloudSaveTests : GameTest
     {
         GameInfoManager.instance._TempUserKeyInfo = new UserKeyInfo { _IsSaved = true, _KeyMoney = keys };
         NetworkManager.instance.EenewalUserData();
+        Engine.Run(0.1f);                                   // Google answers on a later frame
+    }
+
+    // the option page's cloud Load button (UIButtonClick → OptionPage.CloudDataLoad), tapped as NGUI does: the cover shows, then closes
+    static void TapCloudLoad(MainMenu menu)
+    {
+        var page = menu.UIPages.First(p => p.name == "Option");
+        var option = menu._OptionPage = MenuScene.Wire(page.AddComponent<OptionPage>());
+        option._BgmBtn.AddComponent<UISprite>();
+        option._EffectBtn.AddComponent<UISprite>();
+        var load = Scenes.Child("CloudLoadBtn", page.transform);
+        load.AddComponent<BoxCollider>();
+        var click = load.AddComponent<UIButtonClick>();
+        (click._target, click._functionName) = (page, "CloudDataLoad");
+        menu.ChangeOptionPage();
+        Assert.True(Engine.RunUntil(() => Scenes.ActivePage() == "Option", 5f));
+        ServiceScene.Tap(load);
+        Assert.True(GameInfoManager.instance._LoadPopup.activeSelf);
+        Assert.True(Engine.RunUntil(() => !GameInfoManager.instance._LoadPopup.activeSelf, 5f));
     }
 
     [Fact]
     public void UserInfoRoundTripsThroughTheCloudAndTheCloudCopyWinsOverAFreshDevice()
     {
         Social.HostSignIn("ann");
-        ServiceScene.StartMenu();
+        var menu = ServiceScene.StartMenu();
+        User._KeyMoney = 60;
+        TapCloudLoad(menu);                                 // no copy in the cloud yet: the player's data stays
+        Assert.Equal(60, User._KeyMoney);
         EarnKeys(40);
         Assert.True(GameInfoManager.instance._IsGoogleDataSave);
 
         LocalDatabase.instance.UserDataReset();            // the local copy is gone (another device)
-        ServiceScene.Restart(signedIn: true);
+        menu = ServiceScene.Restart(signedIn: true);
         Engine.Step();
-        Assert.Equal(40, User._KeyMoney);                   // taken from the cloud at start
+        Assert.Equal(100, User._KeyMoney);                  // taken from the cloud at start
         Assert.Equal(1, User._DataVersion);
 
         User._KeyMoney = 0;
-        GameInfoManager.instance.LoadGame();                // the option page's cloud load
-        Engine.Step();
-        Assert.Equal(40, User._KeyMoney);
-        Assert.False(GameInfoManager.instance._LoadPopup.activeSelf);
+        TapCloudLoad(menu);                                 // the cloud copy replaces the player's data
+        Assert.Equal(100, User._KeyMoney);
         ServiceScene.NoExceptions();
     }
 
@@ -47,12 +68,11 @@ public class CloudSaveTests : GameTest
         EarnKeys(5);
         Assert.Equal(45, User._KeyMoney);
 
-        ServiceScene.Restart(signedIn: true);
+        var menu = ServiceScene.Restart(signedIn: true);
         Engine.Step();
         Assert.Equal(45, User._KeyMoney);                   // local version 2 beats the cloud's version 1
         User._KeyMoney = 0;
-        GameInfoManager.instance.LoadGame();
-        Engine.Step();
+        TapCloudLoad(menu);
         Assert.Equal(45, User._KeyMoney);                   // and was sent up
 
         EarnKeys(5);                                        // cloud and local: version 3, 50 keys

@@ -74,8 +74,7 @@ public class GPGSManager : MonoSingleton<GPGSManager>
 
         if (data.Length == 0)
         {
-            //저장된 게임이 없음 : 새 유저 정보
-            MonoSingleton<UserDataManager>.instance.InitUserInfo();
+            //저장된 게임이 없음 : 유저 정보는 그대로 둔다
             MonoSingleton<MainMenu>.instance._TempUserInfo = MonoSingleton<UserDataManager>.instance._UserInfo;
             MonoSingleton<GameInfoManager>.instance._GNS = GoogleNetworkState.LOAD_INITSUCCESS;
         }
