@@ -136,7 +136,6 @@ public class LanguageTests : GameTest
             Assert.Equal(4, EncryptedPlayerPrefs.GetInt("IsLanguage"));
             Assert.Same(data.NotoSansCJKsc, label.bitmapFont);
             Assert.Equal(15, label.fontSize);                                                // 16 * 0.97
-            data._GameTextData[0] = new GameTextData { _index = 0, _LTexts = Enumerable.Range(0, 13).Select(i => "Stage " + i).ToList() };
 
             Tap("OptionBtn");
             Shows("Option");
@@ -156,9 +155,19 @@ public class LanguageTests : GameTest
             Assert.Equal(1, EncryptedPlayerPrefs.GetInt("IsLanguage"));
             Escape();
             Shows("MainTitle");
-            Assert.Equal("Stage 1", label.text);                                             // the Korean column
+            Assert.Equal("스테이지", label.text);                                            // the Korean column
             Assert.Same(data.Namsan, label.bitmapFont);
             Assert.Equal(12, label.fontSize);                                                // 16 * 0.8
+
+            Tap("OptionBtn");
+            Shows("Option");
+            Tap("LanguageBtn");
+            Tap(Object.FindObjectsOfType<LanguageItem>().Single(r => r._itemInfo._Lang == LANGUAGE.JPN).gameObject);
+            Tap("ChangeBtn");
+            Escape();
+            Shows("MainTitle");
+            Assert.Equal("ステージ", label.text);                                            // the Japanese column
+            Assert.Same(data.NotoSansCJKjp, label.bitmapFont);
 
             Tap("OptionBtn");                                    // another pick, left by the back key
             Shows("Option");
@@ -168,7 +177,7 @@ public class LanguageTests : GameTest
             Assert.False(menu._OptionPage._LanguagePopup.activeSelf);
             Engine.Reset();
             MenuScene.Start();
-            Assert.Equal(LANGUAGE.KOR, MonoSingleton<GameInfoManager>.instance._Language);
+            Assert.Equal(LANGUAGE.JPN, MonoSingleton<GameInfoManager>.instance._Language);
         }
         finally { Application.systemLanguage = device; }
     }
