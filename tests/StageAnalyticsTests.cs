@@ -10,11 +10,11 @@ public class StageAnalyticsTests : GameTest
     public void RunningOutOfOilSendsStageDataWithTheCause()
     {
         ServiceScene.StartMenu();
-        var game = ServiceScene.PlayStage(1);
+        var game = ServiceScene.PlayStage(3);    // score and oil
         Assert.True(Engine.RunUntil(() => game._FailPopup.gameObject.activeInHierarchy, 65f));
 
         var sent = Assert.Single(Analytics.Events);
-        Assert.Equal("Stage_1_Data", sent.name);
+        Assert.Equal("Stage_3_Data", sent.name);
         Assert.Equal("오일부족", sent.data["CauseFail"]);
         Assert.Equal(false, sent.data["IsClear"]);
         Assert.InRange((float)sent.data["PlayTime"], 49.9f, 50.1f);

@@ -42,7 +42,7 @@ public class StageTests : GameTest
     [Fact]
     public void DestroyedOutOfOilOrOutOfTimeFailsAndReplays()
     {
-        var gm = Load(GameMode.STAGE, 1);
+        var gm = Load(GameMode.STAGE, 9);    // score, oil and time
         var user = UserDataManager.instance._UserInfo;
         Start(gm);
         Hit(Player, AtPlayer("Obstacle_OBSTACLE"));
@@ -75,7 +75,7 @@ public class StageTests : GameTest
     [Fact]
     public void PauseResumeContinueAndTheBackButton()
     {
-        var gm = Load(GameMode.STAGE, 1);
+        var gm = Load(GameMode.STAGE, 9);
         var popup = gm._PopupObject.GetComponent<PopupUI>();
         Start(gm);
         Engine.Run(0.5f);
@@ -110,5 +110,27 @@ public class StageTests : GameTest
         Back();                                                  // INGAME_RESULT: back to the menu
         Assert.False(gm._ClearEffect.activeSelf);
         Assert.True(Engine.RunUntil(() => Scenes.ActivePage() != null, 5f));
+    }
+
+    [Fact]
+    public void ATimeOnlyStageRunsOutOfTimeAndAnOilOnlyStageOutOfOil()
+    {
+        var gm = Load(GameMode.STAGE, 6);                        // score and time: the oil gauge is blank
+        Assert.True(gm._PlayerInfoUI._BlkOil.activeSelf && !gm._PlayerInfoUI._OriOil.activeSelf);
+        Start(gm);
+        Engine.Run(59f);
+        Assert.Equal((false, 50f), (gm._IsGameOver, gm.CurFuel));
+        Assert.True(Engine.RunUntil(() => gm._FailPopup.gameObject.activeInHierarchy, 3f));
+        Assert.Equal("시간부족", Cause());
+
+        GameInfoManager.instance._mCurStage = 3;                 // score and oil: the clock stands still
+        UnityEngine.SceneManagement.SceneManager.LoadScene("NewInGame");
+        gm = Next(gm);
+        Assert.True(gm._PlayerInfoUI._OriOil.activeSelf && !gm._PlayerInfoUI._BlkOil.activeSelf);
+        Start(gm);
+        Engine.Run(49f);
+        Assert.Equal((false, 60f), (gm._IsGameOver, gm.StageTime));
+        Assert.True(Engine.RunUntil(() => gm._FailPopup.gameObject.activeInHierarchy, 3f));
+        Assert.Equal("오일부족", Cause());
     }
 }
