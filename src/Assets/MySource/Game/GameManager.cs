@@ -103,6 +103,13 @@ public class GameManager : MonoSingleton<GameManager>
 
     void Start()
     {
+        // 게임 씬 밖에서 instance 로 만들어진 것 (메뉴에서 받은 상대 소식) 은 아무것도 하지 않고 지운다
+        if (_PlayerAI == null)
+        {
+            DestroyImmediate(gameObject);
+            return;
+        }
+
         GameInfoManager temp_info = MonoSingleton<GameInfoManager>.instance;
         GameDataManager temp_data = MonoSingleton<GameDataManager>.instance;
         UserInfo temp_user = MonoSingleton<UserDataManager>.instance._UserInfo;
@@ -162,6 +169,10 @@ public class GameManager : MonoSingleton<GameManager>
     {
         while (_ExistentMapCnt < _MapCount && MonoSingleton<MapPoolManager>.instance._MapList.Length > 0)
             CreateMap();
+
+        // 시작 메시지 전에 상대가 나가도 이긴다
+        if (_IsOtherPlayerOut && !_IsMultiStart && !_IsClearDirection)
+            StartCoroutine(OnGameClear());
 
         if (!_IsGamePlaying || _IsGameStop || _IsGameOver || _IsClearDirection)
             return;
