@@ -13,6 +13,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable(Application.PersistentPathVariable, PersistentPath);
+        Application.systemLanguage = SystemLanguage.English;   // the tables' texts the tests read, whatever this machine's language
         Engine.Reset();
     }
 

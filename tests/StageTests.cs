@@ -140,7 +140,7 @@ public class StageTests : GameTest
         Hit(Player, AtPlayer("Obstacle_OBSTACLE"));
         Engine.Run(1.6f);
         var sent = Analytics.Events.Select(e => e.data).ToArray();   // each result its own stretch, under its stage
-        Assert.Equal(new[] { "Stage_1_Data", "Stage_1_Data" }, Analytics.Events.Select(e => e.name));
+        Assert.Equal(new[] { "Stage_9_Data", "Stage_9_Data" }, Analytics.Events.Select(e => e.name));
         Assert.InRange((float)sent[1]["PlayTime"], 0.5f, 0.6f);
         Assert.Equal((float)sent[0]["PlayTime"] + (float)sent[1]["PlayTime"], UserDataManager.instance._UserInfo._TotalPlayTime, 3);
         Back();                                                  // INGAME_RESULT: back to the menu

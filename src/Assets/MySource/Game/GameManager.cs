@@ -163,6 +163,7 @@ public class GameManager : MonoSingleton<GameManager>
             if (PhotonNetwork.isMasterClient)
                 PhotonProtocol.instance.SendMapBlockInfoForMaster(_MapBlocks);
             PhotonProtocol.instance.SendStartGameDataForEach(1);
+            _IsOtherPlayerOut = PhotonNetwork.otherPlayers.Length == 0;   // 메뉴에서 이미 나갔으면
         }
     }
 
