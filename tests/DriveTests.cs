@@ -3,7 +3,8 @@ using Xunit;
 using static InGameScene;
 
 // J17: holding the left or right half of the screen steers (as the TouchPage tutorial shows), a swipe up fires the
-// booster and a swipe down the slow, each while its gauge lasts; the camera follows and shakes on a hit.
+// booster for its level's seconds and a swipe down the slow at its level's speed factor, while its gauge lasts (the
+// skill table); the camera follows and shakes on a hit.
 // J18's obstacles on the player car: barrier (bursts with the booster), speed bump, oil slip.
 public class DriveTests : GameTest
 {
@@ -14,6 +15,13 @@ public class DriveTests : GameTest
             Input.HostTouch(new Touch { position = new Vector2(x, y), phase = phase });
             Engine.Step();
         }
+    }
+
+    static float Swipe(float fromY, float toY)
+    {
+        Touch(540f, fromY, TouchPhase.Began);
+        Touch(540f, toY, TouchPhase.Ended);
+        return Time.time;
     }
 
     // half the car's way sideways, 4 ahead of it and 15 back along the view (30° down)
@@ -35,8 +43,7 @@ public class DriveTests : GameTest
         Touch(900f, 900f, TouchPhase.Stationary, 60);
         Assert.Equal(3f, car.position.x, 0.01f);                 // the road's edge
 
-        Touch(540f, 900f, TouchPhase.Began);                     // up: booster, its gauge (1/s) past 3
-        Touch(540f, 1500f, TouchPhase.Ended);
+        float fired = Swipe(900f, 1500f);                        // up: booster, its gauge (1/s) past 3
         Engine.Run(1f);
         Assert.Equal(30f, gm.PlayerCurspeed);
         GameObject enemy = AtPlayer("Car_1"), barrier = AtPlayer("Obstacle_OBSTACLE");
@@ -45,13 +52,13 @@ public class DriveTests : GameTest
         Assert.False(enemy.activeSelf || barrier.activeSelf || gm.IsPlayerDie);
         Assert.Equal(2, Active("eff_explosion").Length);
         Assert.True(Engine.RunUntil(() => !gm._IsInvincibility, 8f));
+        Assert.Equal(3.2f, Time.time - fired, 1);                // level 1's seconds
         Engine.Step();
         Assert.Equal(20f, gm.PlayerCurspeed);
 
-        Touch(540f, 1500f, TouchPhase.Began);                    // down: slow
-        Touch(540f, 900f, TouchPhase.Ended);
+        Swipe(1500f, 900f);                                      // down: slow
         Engine.Step();
-        Assert.Equal(10f, gm.PlayerCurspeed);
+        Assert.Equal(20f * 0.68f, gm.PlayerCurspeed);           // level 1's speed factor
         Assert.True(Engine.RunUntil(() => !gm.IsSlowly, 10f));
         Engine.Run(1f);
         Assert.Equal(20f, gm.PlayerCurspeed);
@@ -72,5 +79,14 @@ public class DriveTests : GameTest
         foreach (float x in new[] { 100f, 1000f, 100f, 1000f })  // left and right twice to get out
             Touch(x, 900f, TouchPhase.Began);
         Assert.Equal(AI_Base.AISTATE.DRIVING, gm._PlayerAI.GetCurState());
+
+        UserDataManager.instance._UserInfo._BoosterLevel = 5;    // upgraded, the booster lasts 4 s
+        gm.ReplayGame();
+        gm = Next(gm);
+        Start(gm);
+        Engine.Run(3.5f);
+        fired = Swipe(900f, 1500f);
+        Assert.True(Engine.RunUntil(() => !gm._IsInvincibility, 8f));
+        Assert.Equal(4f, Time.time - fired, 1);
     }
 }

@@ -65,6 +65,8 @@ public class GameManager : MonoSingleton<GameManager>
     public float                    _CurInvincibility;          // 부스터 게이지
     public float                    _CurBreakVal;               // 슬로우 게이지
     public float                    _MaxSkillGauge = 10f;
+    public float                    _BoosterTime;               // 부스터 지속 시간(초)
+    public float                    _SlowSpeed;                 // 슬로우 중 속도 배율
     public float                    _ReduceTime;                // 시간 정복자 : VS 충돌 때 잃는 시간
     public int                      _AvoidProbability;          // 견고한 범퍼 : 피할 확률
     public int                      _AdditionScore;             // 도로위의 행운아 : 추가 점수
@@ -78,6 +80,7 @@ public class GameManager : MonoSingleton<GameManager>
     private float                   _ConsumeFuel;
     private float                   temp_deltaTime;
     private float                   temp_sendTime;
+    private float                   temp_boosterTime;           // 부스터가 남은 시간
     private byte[]                  _MapBlocks = new byte[100]; // 맵 블록 순서 (VS 는 방장 것)
     private int                     _MapBlockIdx;
     private List<string>            _SpawnNames = new List<string>();   // 맵 블록 위에 놓을 것들 (풀 이름)
@@ -126,6 +129,9 @@ public class GameManager : MonoSingleton<GameManager>
         _PlayerInfoUI.SetUI(temp_type);
         _PlayerSkillUI.SetUI(temp_type);
 
+        // 부스터는 레벨의 값(초)만큼 가고, 슬로우는 레벨의 값이 속도 배율
+        _BoosterTime = temp_data._BoosterSkillData[temp_user._BoosterLevel]._fvalue;
+        _SlowSpeed = temp_data._SlowSkillData[temp_user._SlowLevel]._fvalue;
         // 잠긴 스킬은 쓰지 못한다
         _ReduceTime = temp_data._TimeSkillData[temp_user._TimeLevel]._fvalue;
         if (!temp_user._IsBumper)
@@ -180,18 +186,22 @@ public class GameManager : MonoSingleton<GameManager>
             _ConsumeFuel += temp_deltaTime;
         }
 
-        // 스킬 게이지 : 쓰는 동안 줄고, 아니면 찬다
+        // 스킬 게이지 : 쓰는 동안 줄고, 아니면 찬다. 부스터는 _BoosterTime 동안 게이지를 다 쓴다
         if (_IsInvincibility)
         {
-            _CurInvincibility -= temp_deltaTime;
-            if (_CurInvincibility <= 0f)
+            _CurInvincibility -= _CurInvincibility * temp_deltaTime / temp_boosterTime;
+            temp_boosterTime -= temp_deltaTime;
+            if (temp_boosterTime <= 0f)
             {
                 _CurInvincibility = 0f;
                 _IsInvincibility = false;
             }
         }
         else
+        {
+            temp_boosterTime = _BoosterTime;
             _CurInvincibility = Mathf.Min(_CurInvincibility + temp_deltaTime, _MaxSkillGauge);
+        }
 
         if (IsSlowly)
         {

@@ -50,7 +50,7 @@ public class AI_Player : AI_Base
                 else if (_gameManagerInstance._IsInvincibility)
                     temp_maxspeed = maxspeeed * 1.5f;       // 부스터
                 else if (_gameManagerInstance.IsSlowly)
-                    temp_maxspeed = maxspeeed * 0.5f;       // 슬로우
+                    temp_maxspeed = maxspeeed * _gameManagerInstance._SlowSpeed;   // 슬로우
 
                 currentSpeed += acceleration;
                 currentSpeed = Mathf.Min(currentSpeed, temp_maxspeed);
