@@ -4,7 +4,8 @@ using Xunit;
 using static InGameScene;
 
 // J19: pick-ups add score, oil and combo, the HUD shows the numbers over the world objects; ten gears in a row start
-// the fever and its gears, its score comes when it ends; GameInfoManager keeps the stage's record.
+// the fever and its gears, its score comes when it ends and its gears left on the road go back to the pool, each once;
+// GameInfoManager keeps the stage's record.
 public class ItemTests : GameTest
 {
     static GameObject Pick(string item)
@@ -53,7 +54,8 @@ public class ItemTests : GameTest
         var fever = Active("Item_Gear").Where(g => g.GetComponent<AI_Item>()._IsFeverVer).ToArray();
         Assert.Equal(6, fever.Length);                           // on the two fever spots of each block
         Hit(gm._PlayerTrans.gameObject, fever[0]);
-        Assert.Equal((580, 5), (gm.CurGoalScore, info._AccFeverScore));
+        Hit(gm._PlayerTrans.gameObject, fever[1]);
+        Assert.Equal((580, 10), (gm.CurGoalScore, info._AccFeverScore));
         Hit(gm._PlayerTrans.gameObject, AtPlayer("Obstacle_OIL"));   // no slip in the fever
         Assert.Equal(AI_Base.AISTATE.DRIVING, gm._PlayerAI.GetCurState());
         fuel = gm.CurFuel;
@@ -61,12 +63,15 @@ public class ItemTests : GameTest
         Assert.Equal(fuel, gm.CurFuel);                          // no oil used
 
         Engine.Run(0.2f);                                        // five seconds on, the fever score comes
-        Assert.Equal((false, 585, "5"), (gm._IsFever, gm.CurGoalScore, Shown("HudObject")));
+        Assert.Equal((false, 590, "10"), (gm._IsFever, gm.CurGoalScore, Shown("HudObject")));
         Assert.True(Engine.RunUntil(() => !info._IsNoOilFray, 2f));
-        Assert.DoesNotContain(Active("Item_Gear"), g => g.GetComponent<AI_Item>()._IsFeverVer);   // its gears taken back
+        var road = Active("Item_Gear");
+        Assert.DoesNotContain(road, g => g.GetComponent<AI_Item>()._IsFeverVer);   // its gears taken back
+        var pooled = Enumerable.Range(0, 10).Select(i => MapPoolManager.instance.Instantiate("Item_Gear")).ToArray();
+        Assert.Equal(10, pooled.Except(road).Distinct().Count());                // each in the pool once, none on the road
         Engine.Step();
         Assert.False(gm._IsFeverSkill);
         var record = info._TempUserInfo;
-        Assert.Equal((10, 13, 2, 12, 3, 1), (record._Stage, record._GetItemCnt, record._GetOilCnt, record._ComboCnt, record._MaxCombo, record._FeverCnt));
+        Assert.Equal((10, 14, 2, 12, 3, 1), (record._Stage, record._GetItemCnt, record._GetOilCnt, record._ComboCnt, record._MaxCombo, record._FeverCnt));
     }
 }

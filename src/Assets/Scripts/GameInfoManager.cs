@@ -111,6 +111,8 @@ public class GameInfoManager : MonoSingleton<GameInfoManager>
     {
         for (int i = 0; i < _FeverItemObjs.Count; i++)
         {
+            if (!_FeverItemObjs[i].GetComponent<AI_Item>()._IsFeverVer)     // 이미 먹었거나 지나가 풀로 돌아간 기어
+                continue;
             _FeverItemObjs[i].GetComponent<AI_Item>().TakeItem();
             yield return temp_WFS;
         }

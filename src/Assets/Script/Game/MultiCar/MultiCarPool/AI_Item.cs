@@ -42,7 +42,7 @@ public class AI_Item : AI_Enemy {
 
 		if(Trans.position.z <= _gameManagerInstance._PlayerTrans.position.z - 5.0f )
 		{
-			MonoSingleton<MapPoolManager>.instance.Remove(gameObject, gameObject.name);
+			TakeItem ();
 		}
 
 		temp_deltaTime = Time.smoothDeltaTime;
