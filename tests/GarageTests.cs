@@ -22,7 +22,8 @@ public class GarageTests : GameTest
         UserInfo user = MonoSingleton<UserDataManager>.instance._UserInfo;
         user._IsBooster = false;
         user._BoosterLevel = 3;
-        user._KeyMoney = 520;
+        user._IsMagnet = user._IsBumper = false;
+        user._KeyMoney = 720;
         var garage = OpenGarage(menu);
         var car = Object.FindObjectOfType<Testrotation>();
         Assert.True(car._ListMuffler[0].activeSelf);                      // the level 1-3 muffler
@@ -39,8 +40,8 @@ public class GarageTests : GameTest
         LobbyScene.Tap(UpgradeButton());
         Assert.Null(Object.FindObjectOfType<GaragePopup>());              // the popup closed
         Assert.Equal(4, user._BoosterLevel);
-        Assert.Equal(20, user._KeyMoney);
-        Assert.Equal("20", garage._KeyText.text);
+        Assert.Equal(220, user._KeyMoney);
+        Assert.Equal("220", garage._KeyText.text);
         Assert.Equal("Lv 5", booster._level.text);
         Assert.Equal("700", booster._Price.text);
         Assert.Equal("icon_skillup", booster._UpTex.spriteName);          // too few keys for the next level
@@ -51,9 +52,16 @@ public class GarageTests : GameTest
         Assert.True(car._ListMuffler[1].activeSelf);
         Assert.True(garage._BtnColliderList.All(c => c.enabled));
 
+        foreach (var skill in new[] { 2, 1 })                             // the magnet (the car turns to 90°), then the bumper (-160°)
+        {
+            LobbyScene.Tap(garage._PassiceSkillObj[skill].gameObject);
+            LobbyScene.Tap(UpgradeButton());
+            Engine.Run(3f);
+            Assert.True(garage._BtnColliderList.All(c => c.enabled));     // the buttons work again once the car has turned
+        }
+
         UserInfo saved = MonoSingleton<LocalDatabase>.instance.GetUserData();
-        Assert.Equal(4, saved._BoosterLevel);
-        Assert.Equal(20, saved._KeyMoney);
+        Assert.Equal((4, 1, 1, 20), (saved._BoosterLevel, saved._MagnetLevel, saved._BumperLevel, saved._KeyMoney));
         Assert.DoesNotContain(Engine.Log, line => line.StartsWith("Exception"));
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform (Unity engine, not available here): parent/child math for local and
-// world position, rotation and scale, SetParent, Find by name or path, Translate, Rotate, LookAt.
+// world position, rotation and scale, SetParent, Find by name or path, Translate, Rotate, LookAt. As Unity does,
+// localEulerAngles reads back the angles last given to it (each in 0..360) until the rotation is set another way.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,6 +12,7 @@ namespace UnityEngine
     {
         Vector3 m_LocalPosition;
         Quaternion m_LocalRotation = Quaternion.identity;
+        Vector3? m_LocalEulerAngles;
         Vector3 m_LocalScale = Vector3.one;
         Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -18,13 +20,17 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
+        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; m_LocalEulerAngles = null; } }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
         public Vector3 localEulerAngles
         {
-            get => m_LocalRotation.eulerAngles;
-            set => m_LocalRotation = Quaternion.Euler(value);
+            get => m_LocalEulerAngles ?? m_LocalRotation.eulerAngles;
+            set
+            {
+                localRotation = Quaternion.Euler(value);
+                m_LocalEulerAngles = new Vector3(Mathf.Repeat(value.x, 360f), Mathf.Repeat(value.y, 360f), Mathf.Repeat(value.z, 360f));
+            }
         }
 
         public Vector3 position
@@ -36,7 +42,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
-            set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+            set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
 
         public Vector3 eulerAngles
@@ -158,7 +164,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
+            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
             else rotation = q * rotation;
         }
 
