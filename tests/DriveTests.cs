@@ -17,13 +17,6 @@ public class DriveTests : GameTest
         }
     }
 
-    static float Swipe(float fromY, float toY)
-    {
-        Touch(540f, fromY, TouchPhase.Began);
-        Touch(540f, toY, TouchPhase.Ended);
-        return Time.time;
-    }
-
     // half the car's way sideways, 4 ahead of it and 15 back along the view (30° down)
     static Vector3 Follow(Transform car) => car.position + new Vector3(-car.position.x * 0.5f, 7.5f, 4f - 12.990381f);
 

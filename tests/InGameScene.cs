@@ -39,6 +39,17 @@ public static class InGameScene
         Engine.Step();
     }
 
+    /// <summary>A vertical swipe down the screen's middle, a frame a touch; the time it ended.</summary>
+    public static float Swipe(float fromY, float toY)
+    {
+        foreach (var (y, phase) in new[] { (fromY, TouchPhase.Began), (toY, TouchPhase.Ended) })
+        {
+            Input.HostTouch(new Touch { position = new Vector2(540f, y), phase = phase });
+            Engine.Step();
+        }
+        return Time.time;
+    }
+
     /// <summary>Android's back key.</summary>
     public static void Back()
     {

@@ -12,15 +12,6 @@ public class StageTests : GameTest
 
     static string Cause() => (string)Analytics.Events.Last().data["CauseFail"];
 
-    static void Swipe(float fromY, float toY)
-    {
-        foreach (var (y, phase) in new[] { (fromY, TouchPhase.Began), (toY, TouchPhase.Ended) })
-        {
-            Input.HostTouch(new Touch { position = new Vector2(540f, y), phase = phase });
-            Engine.Step();
-        }
-    }
-
     [Fact]
     public void ReachingTheGoalClearsWithKeysRecordSkillUnlockAndNextStage()
     {
