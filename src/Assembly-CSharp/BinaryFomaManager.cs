@@ -21,19 +21,19 @@ public class BinaryFomaManager : MonoSingleton<BinaryFomaManager>
 
     public void SaveUserData(string filename)
     {
-        filePath = Application.dataPath + filename;
+        filePath = Application.persistentDataPath + filename;
         BinarySerialize(MonoSingleton<UserDataManager>.instance._UserInfo, filePath);
     }
 
     public void LoadUserData(string filename)
     {
-        filePath = Application.dataPath + filename;
+        filePath = Application.persistentDataPath + filename;
         MonoSingleton<UserDataManager>.instance._UserInfo = BinaryDeserialize<UserInfo>(filePath);
     }
 
     public bool ConfirmUserDatafile(string filename)
     {
-        filePath = Application.dataPath + filename;
+        filePath = Application.persistentDataPath + filename;
 
         if(File.Exists(filePath))
         {            
@@ -52,19 +52,20 @@ public class BinaryFomaManager : MonoSingleton<BinaryFomaManager>
     public void BinarySerialize<T>(T t, string filePath)
     {
         BinaryFormatter formatter = new BinaryFormatter();
-        FileStream stream = new FileStream(filePath, FileMode.Create);
-        formatter.Serialize(stream,t);
-        stream.Close();
+        using (FileStream stream = new FileStream(filePath, FileMode.Create))
+        {
+            formatter.Serialize(stream,t);
+        }
     }
 
     public static T BinaryDeserialize<T>(string filePath)
     {
         BinaryFormatter formatter = new BinaryFormatter();
         formatter.Binder = new UserDataBinder(typeof(T).Assembly);
-        FileStream stream = new FileStream(filePath, FileMode.Open);
-        T obj = (T)formatter.Deserialize(stream);
-        stream.Close();
-        return obj;
+        using (FileStream stream = new FileStream(filePath, FileMode.Open))
+        {
+            return (T)formatter.Deserialize(stream);
+        }
     }
 
     public byte[] BinarySerialize<T>(T t)

@@ -35,16 +35,8 @@ namespace UnityEngine
             }
         }
 
-        // The game's own data folder; kept beside the saves so that every run has its own.
-        public static string dataPath
-        {
-            get
-            {
-                string path = Path.Combine(persistentDataPath, "Data");
-                Directory.CreateDirectory(path);
-                return path;
-            }
-        }
+        // The game's package, as on Android (the .apk): read-only, so nothing can be written under it.
+        public static string dataPath => Path.Combine(persistentDataPath, "base.apk");
 
         public static bool isEditor => false;
 
