@@ -92,7 +92,7 @@ public class BinaryFomaManager : MonoSingleton<BinaryFomaManager>
     }
 
     // 게임 데이터와 기본 값/컬렉션 형식만 역직렬화를 허용한다.
-    private sealed class UserDataBinder : SerializationBinder
+    internal sealed class UserDataBinder : SerializationBinder
     {
         private readonly Assembly _AllowedAssembly;
 

@@ -23,6 +23,7 @@ public static class ConvertData
         using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(data)))
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new BinaryFomaManager.UserDataBinder(typeof(ConvertData).Assembly);
             return formatter.Deserialize(ms);
         }
     }
