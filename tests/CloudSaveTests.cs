@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -110,6 +112,41 @@ public class CloudSaveTests : GameTest
         Assert.True(BinaryFomaManager.instance.ConfirmUserDatafile("/userdata.bin"));
         BinaryFomaManager.instance.LoadUserData("/userdata.bin");
         Assert.Equal(40, User._KeyMoney);
+        ServiceScene.NoExceptions();
+    }
+
+    [Fact]
+    public void TheICloudSaveIsDeleted()
+    {
+        GameCenterManager.HostSignIn("ann");
+        var menu = ServiceScene.StartMenu();
+        EarnKeys(40);
+        AGCManager.instance.GameSaveForIOS();
+        AGCManager.instance.GamedataDelete();
+        menu.LoadUserDataForICloud();
+        Engine.Step();
+        Assert.False(GameInfoManager.instance._IsAppleDataLoad);   // nothing left to load
+        ServiceScene.NoExceptions();
+    }
+
+    [Fact]
+    public void ICloudSavesOfTwoDevicesInConflictLoadTheNewestAndAreResolved()
+    {
+        GameCenterManager.HostSignIn("ann");
+        ServiceScene.StartMenu();
+        EarnKeys(40);
+        AGCManager.instance.GameSaveForIOS();               // this device: version 1
+        (User._KeyMoney, User._DataVersion) = (90, 2);      // the tablet saved later under the same name
+        ISN_GameSaves.HostSaveFromDevice("tablet", Encoding.UTF8.GetBytes(ConvertData.SaveData(User)), "userdata", DateTime.UtcNow.AddHours(1));
+
+        LocalDatabase.instance.UserDataReset();
+        var menu = ServiceScene.Restart(signedIn: false);
+        GameCenterManager.HostSignIn("ann");
+        menu.LoadUserDataForICloud();
+        Engine.Step();
+        Assert.Equal(90, User._KeyMoney);                   // not a fresh start
+        AGCManager.instance.GameLoadForIOS();
+        Assert.Equal("Duplicates 0", Engine.Log.Last(l => l.StartsWith("Duplicates")));
         ServiceScene.NoExceptions();
     }
 }

@@ -100,7 +100,7 @@ public class AGCManager : MonoSingleton<AGCManager>
 
     public void GamedataDelete()
     {
-        ISN_GameSaves.Instance.DeleteSavedGame(name);
+        ISN_GameSaves.Instance.DeleteSavedGame(SavingID);
     }
 
     public void GameSaveForIOS()
@@ -136,6 +136,12 @@ public class AGCManager : MonoSingleton<AGCManager>
     {
         ISN_Logger.Log("Start to load game!", LogType.Log);
         GK_SavedGame loadedSave = GetLoadedSave(SavingID);
+        if (loadedSave == null && SavesConflicts.ContainsKey(SavingID))
+        {
+            //여러 기기에서 저장해 충돌한 세이브 : 가장 최근 것을 불러오고 그 데이터로 충돌을 해결한다
+            SavesConflicts[SavingID].Sort((a, b) => b.ModificationDate.CompareTo(a.ModificationDate));
+            loadedSave = SavesConflicts[SavingID][0];
+        }
         if (loadedSave == null)
         {
             ISN_Logger.Log("You don't have any saved game!", LogType.Log);
@@ -287,6 +293,11 @@ public class AGCManager : MonoSingleton<AGCManager>
 
             MonoSingleton<MainMenu>.instance._TempUserInfo = new UserInfo();
             MonoSingleton<MainMenu>.instance._TempUserInfo = (UserInfo)ConvertData.LoadData(str);
+            if (SavesConflicts.ContainsKey(SavingID))
+            {
+                ISN_GameSaves.Instance.ResolveConflictingSavedGames(SavesConflicts[SavingID], res.SavedGame.Data);
+                SavesConflicts.Remove(SavingID);
+            }
             MonoSingleton<MainMenu>.instance._D_Load_PR = DATALOAD_PROCESS_RESULT.SUCCESS;
             MonoSingleton<GameInfoManager>.instance._IsAppleDataLoad = true;
             ISN_Logger.Log("HandleActionDataLoaded: 데이터 파싱해서 불러들임", LogType.Log);
@@ -300,6 +311,8 @@ public class AGCManager : MonoSingleton<AGCManager>
 
     void HandleActionSavesFetched(GK_FetchResult res)
     {
+        ISN_GameSaves.ActionSavesFetched -= HandleActionSavesFetched;
+
         if (res.IsSucceeded)
         {
             foreach (GK_SavedGame save in res.SavedGames)
@@ -308,6 +321,7 @@ public class AGCManager : MonoSingleton<AGCManager>
             }
             ISN_Logger.Log("------------------------------------------", LogType.Log);
             GameSaves.Clear();
+            SavesConflicts.Clear();
             foreach (GK_SavedGame save in res.SavedGames)
             {
                 if (!GameSaves.ContainsKey(save.Name))
