@@ -149,4 +149,41 @@ public class CloudSaveTests : GameTest
         Assert.Equal("Duplicates 0", Engine.Log.Last(l => l.StartsWith("Duplicates")));
         ServiceScene.NoExceptions();
     }
+
+    [Fact]
+    public void ASignedOutCloudLoadClosesItsCover()
+    {
+        var menu = ServiceScene.StartMenu();
+        Engine.Run(10f);                                    // the start gives up on the cloud
+        User._KeyMoney = 7;
+        TapCloudLoad(menu);                                 // Google answers that no one is signed in
+        Assert.Equal(7, User._KeyMoney);
+        ServiceScene.NoExceptions();
+    }
+
+    [Fact]
+    public void TheSignInCheckClosesItsCoverOfflineDeclinedAndAfterACloudSave()
+    {
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            ServiceScene.StartMenu().CheckNetwork_GPGLogin();
+            Engine.Step();
+            Assert.False(GameInfoManager.instance._LoadPopup.activeSelf);
+        }
+        finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+
+        var menu = ServiceScene.Restart(signedIn: false);
+        Engine.Run(10f);
+        menu.CheckNetwork_GPGLogin();                       // the sign-in is declined
+        Engine.Step();
+        Assert.False(GameInfoManager.instance._LoadPopup.activeSelf);
+
+        menu = ServiceScene.Restart(signedIn: true);
+        Engine.Run(1f);
+        EarnKeys(5);                                        // saved to the cloud
+        menu.CheckNetwork_GPGLogin();
+        Assert.True(Engine.RunUntil(() => !GameInfoManager.instance._LoadPopup.activeSelf, 5f));
+        ServiceScene.NoExceptions();
+    }
 }

@@ -55,4 +55,20 @@ public class ShopTests : GameTest
         }
         finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
+
+    [Fact]
+    public void AfterAPaidPurchaseADeclinedSignInStillClosesTheCover()
+    {
+        foreach (var id in Ids) Product.HostCatalogue[id] = new Product("$1.99");
+        var menu = ServiceScene.StartMenu();
+        menu.ShowKryStore();
+        var shop = Object.FindObjectOfType<ShopPopup>();
+        menu._LoadingObj.SetActive(true);                          // a purchase under way
+        UserDataManager.instance._UserInfo._KeyMoney = 200;
+        GameDataManager.SendProtocalMSG("ResetUserkeyInfo");       // as the purchaser does once paid; signed out, the save asks to sign in
+        Engine.Step();
+        Assert.False(menu._LoadingObj.activeSelf);
+        Assert.Equal("200", shop._Keyval.text);
+        ServiceScene.NoExceptions();
+    }
 }

@@ -8,6 +8,7 @@ using UnityEngine;
 public class GPGSManager : MonoSingleton<GPGSManager>
 {
     private bool _IsInitialized = false;
+    public bool _IsAuthenticating = false;      //로그인 진행 중 (끝나면 결과는 Social.localUser.authenticated)
 
     //게임 세이빙
     private string SavingID = "userdata";
@@ -27,8 +28,10 @@ public class GPGSManager : MonoSingleton<GPGSManager>
         }
 
         // 로그인 결과는 Social.localUser.authenticated 로 확인한다.
+        _IsAuthenticating = true;
         Social.localUser.Authenticate((bool success) =>
         {
+            _IsAuthenticating = false;
             Debug.Log("GPGS login : " + success);
         });
     }

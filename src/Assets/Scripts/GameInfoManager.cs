@@ -227,6 +227,7 @@ public class GameInfoManager : MonoSingleton<GameInfoManager>
     // Load Game Cloud
     public void LoadGame()
     {
+        _GNS = GoogleNetworkState.NONE;     // 앞서 받은 저장 결과가 불러오기 결과로 읽히지 않게
         MonoSingleton<GPGSManager>.instance.OnLoadFromCloud();
         StartCoroutine(LoadGameData());
     }
@@ -251,6 +252,10 @@ public class GameInfoManager : MonoSingleton<GameInfoManager>
                             _IsFirstDataLoad = true;
                             _LoadPopup.SetActive(false);
                         }
+                        break;
+                    case GoogleNetworkState.LOAD_ERROR_NOFILE:
+                    case GoogleNetworkState.LOAD_ERROR_LOADFAIL:
+                        _LoadPopup.SetActive(false);
                         break;
                 }
                 MonoSingleton<GameInfoManager>.instance._GNS = GoogleNetworkState.NONE;

@@ -388,12 +388,15 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                         MonoSingleton<GameInfoManager>.instance.SaveGame();
                         break;
                     }
+                    if (!MonoSingleton<GPGSManager>.instance._IsAuthenticating)
+                        break;
                     yield return null;
                 }
 
                 while (true)
                 {
-                    if (MonoSingleton<GameInfoManager>.instance._IsGoogleDataSave)
+                    //로그인하지 못했으면 클라우드 저장 없이 닫는다
+                    if (MonoSingleton<GameInfoManager>.instance._IsGoogleDataSave || !Social.localUser.authenticated)
                     {
                         Init();
                         MainMenu.instance._LoadingObj.SetActive(false);

@@ -224,12 +224,15 @@ public class MainMenu : MonoSingleton<MainMenu>
                         MonoSingleton<GameInfoManager>.instance.LoadGame();
                         break;
                     }
+                    if (!MonoSingleton<GPGSManager>.instance._IsAuthenticating)
+                        break;
                     yield return null;
                 }
 
                 while (true)
                 {
-                    if (MonoSingleton<GameInfoManager>.instance._IsFirstDataLoad == true)
+                    //로그인하지 못했으면 불러오기 없이 닫는다
+                    if (MonoSingleton<GameInfoManager>.instance._IsFirstDataLoad == true || !Social.localUser.authenticated)
                     {
                         MonoSingleton<GameInfoManager>.instance._LoadPopup.SetActive(false);
                         GameDataManager.SendProtocalMSG("RefreshPage");
@@ -239,6 +242,10 @@ public class MainMenu : MonoSingleton<MainMenu>
                     yield return null;
                 }
             }
+        }
+        else
+        {
+            MonoSingleton<GameInfoManager>.instance._LoadPopup.SetActive(false);
         }
         yield return null;
     }
