@@ -6,6 +6,7 @@ using Xunit;
 public class AdsTests : GameTest
 {
     const string VunglePlacement = "YOUR_VUNGLE_PLACEMENT_ID";
+    const string AdColonyZone = "YOUR_ADCOLONY_ANDROID_ZONE_ID";
     static UserInfo User => UserDataManager.instance._UserInfo;
 
     [Fact]
@@ -71,6 +72,28 @@ public class AdsTests : GameTest
         Assert.NotEqual(game, next);
         Assert.True(Advertisement.IsReady("rewardedVideo"));
         Assert.Equal(6, User._ADsCount);
+        ServiceScene.NoExceptions();
+    }
+
+    [Fact]
+    public void AnAdColonyAdShownLateLeavesTheNextRequestItsWholeWait()
+    {
+        ServiceScene.StartMenu();
+        ServiceScene.PlayStage(1);
+        var ads = ADsManager.instance;
+        Engine.Step();
+        ads.ShowADsCarCrushAds(ADsManager.ADsTYPE.ADSCAR);
+        Engine.Run(1.5f);                                     // no ad yet
+        AdColony.Ads.HostMakeReady(AdColonyZone);
+        Engine.Step();
+        Assert.False(GameInfoManager.instance._IsAdsSound);  // shown and closed
+
+        ads.ShowADsCarCrushAds(ADsManager.ADsTYPE.ADSCAR);
+        Engine.Run(1f);
+        Assert.True(GameInfoManager.instance._IsAdsSound);   // still waiting for an ad
+        AdColony.Ads.HostMakeReady(AdColonyZone);
+        Engine.Step();
+        Assert.False(GameInfoManager.instance._IsAdsSound);
         ServiceScene.NoExceptions();
     }
 

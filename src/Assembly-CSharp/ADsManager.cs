@@ -209,6 +209,7 @@ public class ADsManager : MonoSingleton<ADsManager>
             if (_IsShowADs)
             {
                 _IsShowADs = false;            
+                temp_time = 0;
                 break;
             }
             temp_time += Time.deltaTime;

@@ -1,7 +1,8 @@
 // Stand-in for the AdColony SDK (ad network plugin, not available here): no interstitial is ready until the
 // host or a test calls Ads.HostMakeReady(zoneId). A request takes one ready ad of that zone and answers
-// OnRequestInterstitial, or OnRequestInterstitialFailed when there is none. ShowAd plays it at once: audio
-// starts, stops, and the ad closes. Every answer comes at once through the events the game subscribes.
+// OnRequestInterstitial, or OnRequestInterstitialFailed when there is none, on the next frame as the SDK's
+// native callbacks do. ShowAd plays it at once: audio starts, stops, and the ad closes. The answers come
+// through the events the game subscribes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,8 +54,11 @@ namespace AdColony
 
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
-            if (s_Ready.Remove(zoneId)) OnRequestInterstitial?.Invoke(new InterstitialAd());
-            else OnRequestInterstitialFailed?.Invoke();
+            EventManager.NextFrame(() =>
+            {
+                if (s_Ready.Remove(zoneId)) OnRequestInterstitial?.Invoke(new InterstitialAd());
+                else OnRequestInterstitialFailed?.Invoke();
+            });
         }
 
         public static void ShowAd(InterstitialAd ad)
@@ -63,6 +67,34 @@ namespace AdColony
             OnAudioStarted?.Invoke(ad);
             OnAudioStopped?.Invoke(ad);
             OnClosed?.Invoke(ad);
+        }
+    }
+
+    // The SDK's object that hands the native answers to the game: what is queued in a frame runs in the next
+    // frame's Update. It is a scene object, so Engine.Reset drops it with the answers still waiting.
+    class EventManager : UnityEngine.MonoBehaviour
+    {
+        static EventManager s_Instance;
+        readonly List<(int frame, Action action)> m_Queue = new List<(int, Action)>();
+
+        internal static void NextFrame(Action action)
+        {
+            if (s_Instance == null)
+            {
+                s_Instance = new UnityEngine.GameObject("AdColony_EventManager").AddComponent<EventManager>();
+                DontDestroyOnLoad(s_Instance.gameObject);
+            }
+            s_Instance.m_Queue.Add((UnityEngine.Time.frameCount, action));
+        }
+
+        void Update()
+        {
+            foreach (var entry in m_Queue.ToArray())
+            {
+                if (entry.frame >= UnityEngine.Time.frameCount) continue;
+                m_Queue.Remove(entry);
+                entry.action();
+            }
         }
     }
 }
