@@ -71,4 +71,14 @@ public class ShopTests : GameTest
         Assert.Equal("200", shop._Keyval.text);
         ServiceScene.NoExceptions();
     }
+
+    [Fact]
+    public void WhenTheStoreDidNotInitializeTheShopShowsItsOwnPrices()
+    {
+        ServiceScene.StartMenu().ShowKryStore();                   // no products listed: the store's initialization failed
+        var shop = Object.FindObjectOfType<ShopPopup>();
+        Assert.Equal("$2.19", shop._ProductItems[0]._Price.text);
+        Assert.Equal("$109.99", shop._ProductItems[8]._Price.text);
+        ServiceScene.NoExceptions();
+    }
 }

@@ -75,7 +75,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                         MonoSingleton<GameDataManager>.instance.SetTextLanguage(_NoADsBtnCoverLabel, 727);
                     }
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, 505);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("no_ads") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("no_ads");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -89,7 +89,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_2 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_2 = string.Format("{0} 200", temp_2);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_2);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("200key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("200key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -103,7 +103,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_3 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_3 = string.Format("{0} 1,050", temp_3);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_3);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("1050key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("1050key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -117,7 +117,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_4 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_4 = string.Format("{0} 2,120", temp_4);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_4);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("2120key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("2120key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -131,7 +131,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_5 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_5 = string.Format("{0} 4,280", temp_5);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_5);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("4280key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("4280key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -145,7 +145,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_6 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_6 = string.Format("{0} 6,480", temp_6);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_6);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("6480key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("6480key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -159,7 +159,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_7 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_7 = string.Format("{0} 8,720", temp_7);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_7);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("8720key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("8720key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -173,7 +173,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_8 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_8 = string.Format("{0} 11,000", temp_8);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_8);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("11000key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("11000key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
@@ -187,7 +187,7 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     string temp_9 = MonoSingleton<GameDataManager>.instance.GetTextLanguage(504);
                     temp_9 = string.Format("{0} 23,000", temp_9);
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_9);
-                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork())
+                    if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("23000key") != null)
                     {
                         Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("23000key");
                         _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
