@@ -172,7 +172,9 @@ public class MainMenu : MonoSingleton<MainMenu>
     {
         WWW www = new WWW(temp_URL);
         yield return www;
-        int temp_i = int.Parse(www.text.Substring(4));
+        int temp_i;
+        if (!string.IsNullOrEmpty(www.error) || www.text.Length < 4 || !int.TryParse(www.text.Substring(4), out temp_i))
+            yield break;
         _Time.text = temp_i.ToString();
     }
 
