@@ -55,4 +55,30 @@ public class ShopTests : GameTest
         }
         finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
+
+    [Fact]
+    public void AfterAPaidPurchaseADeclinedSignInStillClosesTheCover()
+    {
+        foreach (var id in Ids) Product.HostCatalogue[id] = new Product("$1.99");
+        var menu = ServiceScene.StartMenu();
+        menu.ShowKryStore();
+        var shop = Object.FindObjectOfType<ShopPopup>();
+        menu._LoadingObj.SetActive(true);                          // a purchase under way
+        UserDataManager.instance._UserInfo._KeyMoney = 200;
+        GameDataManager.SendProtocalMSG("ResetUserkeyInfo");       // as the purchaser does once paid; signed out, the save asks to sign in
+        Engine.Step();
+        Assert.False(menu._LoadingObj.activeSelf);
+        Assert.Equal("200", shop._Keyval.text);
+        ServiceScene.NoExceptions();
+    }
+
+    [Fact]
+    public void WhenTheStoreDidNotInitializeTheShopShowsItsOwnPrices()
+    {
+        ServiceScene.StartMenu().ShowKryStore();                   // no products listed: the store's initialization failed
+        var shop = Object.FindObjectOfType<ShopPopup>();
+        Assert.Equal("$2.19", shop._ProductItems[0]._Price.text);
+        Assert.Equal("$109.99", shop._ProductItems[8]._Price.text);
+        ServiceScene.NoExceptions();
+    }
 }

@@ -172,7 +172,9 @@ public class MainMenu : MonoSingleton<MainMenu>
     {
         WWW www = new WWW(temp_URL);
         yield return www;
-        int temp_i = int.Parse(www.text.Substring(4));
+        int temp_i;
+        if (!string.IsNullOrEmpty(www.error) || www.text.Length < 4 || !int.TryParse(www.text.Substring(4), out temp_i))
+            yield break;
         _Time.text = temp_i.ToString();
     }
 
@@ -224,12 +226,15 @@ public class MainMenu : MonoSingleton<MainMenu>
                         MonoSingleton<GameInfoManager>.instance.LoadGame();
                         break;
                     }
+                    if (!MonoSingleton<GPGSManager>.instance._IsAuthenticating)
+                        break;
                     yield return null;
                 }
 
                 while (true)
                 {
-                    if (MonoSingleton<GameInfoManager>.instance._IsFirstDataLoad == true)
+                    //로그인하지 못했으면 불러오기 없이 닫는다
+                    if (MonoSingleton<GameInfoManager>.instance._IsFirstDataLoad == true || !Social.localUser.authenticated)
                     {
                         MonoSingleton<GameInfoManager>.instance._LoadPopup.SetActive(false);
                         GameDataManager.SendProtocalMSG("RefreshPage");
@@ -239,6 +244,10 @@ public class MainMenu : MonoSingleton<MainMenu>
                     yield return null;
                 }
             }
+        }
+        else
+        {
+            MonoSingleton<GameInfoManager>.instance._LoadPopup.SetActive(false);
         }
         yield return null;
     }
