@@ -364,6 +364,11 @@ public class ButtonTests : GameTest
         Assert.False(button._UpAndDownObj.activeSelf);
         Assert.Equal((4, clicks + 4), Calls());
         Assert.Equal(Vector3.one, key.transform.localScale);
+        button._kind = UIButtonClick.CLICK_KIND.CLICK;       // let go off the button (no click): the others take taps again
+        Press(true);
+        Press(false);
+        Tap("_BgmBtn");
+        Assert.Equal(2, MonoSingleton<LocalDatabase>.instance._IsOnBGM);
         NoException();
     }
 

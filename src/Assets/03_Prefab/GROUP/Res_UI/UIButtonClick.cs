@@ -268,7 +268,7 @@ public class UIButtonClick : MonoBehaviour{
 			_IsMyBtnPress = false;
             _IsDraging = false;
         }
-        else if(MonoSingleton<GameInfoManager>.instance._IsBtnClick == false){
+        else if(_IsMyBtnPress){
             MonoSingleton<GameInfoManager>.instance._IsBtnClick = false;
         }
 
