@@ -485,7 +485,7 @@ public class Testrotation : MonoBehaviour
 
         while (true)
         {         
-            if (_Trans.localEulerAngles.y == angleY)
+            if (Mathf.Abs(_Trans.localEulerAngles.y - angleY) < 0.01f)
             {
                 if (nextLv == 4 || nextLv == 6 || nextLv == 8 || nextLv == 10)
                 {
@@ -495,7 +495,7 @@ public class Testrotation : MonoBehaviour
                 break;
             }
 
-            if (-(360f - _Trans.localEulerAngles.y) == angleY)
+            if (Mathf.Abs(-(360f - _Trans.localEulerAngles.y) - angleY) < 0.01f)
             {
                 if (nextLv == 4 || nextLv == 6 || nextLv == 8 || nextLv == 10)
                 {
@@ -630,7 +630,7 @@ public class Testrotation : MonoBehaviour
 
         while (true)
         {
-            if (_Trans.localEulerAngles.y == angleY)
+            if (Mathf.Abs(_Trans.localEulerAngles.y - angleY) < 0.01f)
             { 
                 if (nextLv == 4 || nextLv == 6 || nextLv == 8 || nextLv == 10)
                 {
@@ -640,7 +640,7 @@ public class Testrotation : MonoBehaviour
                 break;
             }
 
-            if (-(360f - _Trans.localEulerAngles.y) == angleY)
+            if (Mathf.Abs(-(360f - _Trans.localEulerAngles.y) - angleY) < 0.01f)
             {
                 if (nextLv == 4 || nextLv == 6 || nextLv == 8 || nextLv == 10)
                 {
