@@ -178,6 +178,10 @@ public class SceneryTests : GameTest
         Assert.InRange(shadow.material.color.a, 0.15f, 0.25f);
         Assert.InRange(shadow.transform.localScale.z, 1f, 2f);
         Assert.Equal(140f, shadow.transform.localScale.x);
+        title.OffStartingAnimation();                    // and stops there
+        var alpha = shadow.material.color.a;
+        Engine.Run(1f);
+        Assert.Equal(alpha, shadow.material.color.a);
 
         // the button swells along its curve (x2 at 0.35 s), rests, then plays again after 1 to 4 s
         var looping = Make<RandomLoopingScale>("Button");

@@ -75,7 +75,7 @@ public class TitleObj : MonoBehaviour {
 
 	public void OffStartingAnimation()
 	{
-		StartCoroutine("BlendingShadowAlpha");
+		StopCoroutine("BlendingShadowAlpha");
 	}
 
 	private IEnumerator BlendingShadowAlpha()
