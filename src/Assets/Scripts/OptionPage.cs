@@ -416,6 +416,7 @@ public class OptionPage : CPage
 			if (_BackGround.alpha >= 1.0f)
 			{
 				MonoSingleton<MainMenu>.instance.EndPage(gameObject);
+				obj.SetActive(true);
 				break;
 			}
 			else if (_BackGround.alpha >= 0.7f)

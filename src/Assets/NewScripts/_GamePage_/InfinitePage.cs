@@ -146,6 +146,7 @@ public class InfinitePage : CPage
             if(_BackGround.alpha >= 1)
             { 
                 MonoSingleton<MainMenu>.instance.EndPage(this.gameObject);
+                obj.SetActive(true);
                 break;
             }
 

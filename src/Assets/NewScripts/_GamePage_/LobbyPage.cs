@@ -139,6 +139,7 @@ public class LobbyPage : CPage
             if (_BackGround.alpha >= 1)
             {
                 MonoSingleton<MainMenu>.instance.EndPage(this.gameObject);
+                obj.SetActive(true);
                 break;
             }
 

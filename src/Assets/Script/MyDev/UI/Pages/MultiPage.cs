@@ -70,6 +70,7 @@ public class MultiPage : CPage {
             if (_BackGround.alpha >= 1)
             {
                 MonoSingleton<MainMenu>.instance.EndPage(gameObject);
+                obj.SetActive(true);
                 break;
             }
 
