@@ -791,7 +791,7 @@ public class OptionPage : CPage
 
 	public void SetMagnetKeyDown()
 	{
-		if (MonoSingleton<UserDataManager>.instance._UserInfo._KeyMoney >= 0)
+		if (MonoSingleton<UserDataManager>.instance._UserInfo._KeyMoney >= 1000)
 		{
 			MonoSingleton<UserDataManager>.instance._UserInfo._KeyMoney -= 1000;
 			sb.Length = 0;
