@@ -147,7 +147,7 @@ public class  SoundManager : MonoSingleton<SoundManager>
                     if (_bs2.Volume > 0.0f)
                         _bs2.Volume -= Time.smoothDeltaTime;
 
-                    if (_bs2.Volume < 0.0f)
+                    if (_bs2.Volume <= 0.0f)
                         ClearbgmStorage(_bs2.ID);
                     _bgmStorage2.volume = _bs2.Volume;
                 }
