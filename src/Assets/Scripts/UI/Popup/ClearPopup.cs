@@ -47,8 +47,7 @@ public class ClearPopup : MonoBehaviour
         {
             _HLine.SetActive(true);
         }
-
-        if (num >= 10)
+        else if (num >= 10)
         {
             _TLine.SetActive(true);
         }
