@@ -97,16 +97,17 @@ public class GaragePopup : MonoSingleton<GaragePopup>
         while (f < 1)
         {
             f += (Time.unscaledDeltaTime * _speed);
-            _PopupTrans.localScale = NGUIMath.SpringLerp(_startScale, _smallScale, 2, f);
+            _PopupTrans.localScale = NGUIMath.SpringLerp(_startScale, _smallScale, 8, f);
             yield return null;
         }
         f = 0;
         while (f < 1)
         {
             f += (Time.unscaledDeltaTime * _speed);
-            _PopupTrans.localScale = NGUIMath.SpringLerp(_smallScale, _startScale, 2, f);
+            _PopupTrans.localScale = NGUIMath.SpringLerp(_smallScale, _startScale, 8, f);
             yield return null;
         }
+        _PopupTrans.localScale = _startScale;
     }
 
     public void Init(SKILLTYPE type)
