@@ -167,7 +167,7 @@ public class UILanguageView : MonoSingleton<UILanguageView>
         while (fs < 1f)
         {
             fs += Time.unscaledDeltaTime * _speed;
-            _PopupTrans.localScale = NGUIMath.SpringLerp(this._startScale, UILanguageView._smallScale, 2f, fs);
+            _PopupTrans.localScale = NGUIMath.SpringLerp(this._startScale, UILanguageView._smallScale, 8f, fs);
             yield return null;
         }
 
@@ -175,8 +175,9 @@ public class UILanguageView : MonoSingleton<UILanguageView>
         while (fs < 1f)
         {
             fs += Time.unscaledDeltaTime * _speed;
-            _PopupTrans.localScale = NGUIMath.SpringLerp(UILanguageView._smallScale, this._startScale, 2f, fs);
+            _PopupTrans.localScale = NGUIMath.SpringLerp(UILanguageView._smallScale, this._startScale, 8f, fs);
             yield return null;
         }
+        _PopupTrans.localScale = this._startScale;
     }
 }

@@ -152,7 +152,7 @@ public class HowtoProlPopup : MonoBehaviour
         while (fs < 1)
         {
             fs += Time.unscaledDeltaTime * _speed;
-            _PopupTrans.localScale = NGUIMath.SpringLerp(_startScale, _smallScale, 2, fs);
+            _PopupTrans.localScale = NGUIMath.SpringLerp(_startScale, _smallScale, 8, fs);
 
             yield return null;
         }
@@ -162,9 +162,10 @@ public class HowtoProlPopup : MonoBehaviour
         while (fs < 1)
         {
             fs += Time.unscaledDeltaTime * _speed;
-            _PopupTrans.localScale = NGUIMath.SpringLerp(_smallScale, _startScale, 2, fs);
+            _PopupTrans.localScale = NGUIMath.SpringLerp(_smallScale, _startScale, 8, fs);
 
             yield return null;
         }
+        _PopupTrans.localScale = _startScale;
     }
 }
