@@ -416,6 +416,7 @@ public class OptionPage : CPage
 			if (_BackGround.alpha >= 1.0f)
 			{
 				MonoSingleton<MainMenu>.instance.EndPage(gameObject);
+				obj.SetActive(true);
 				break;
 			}
 			else if (_BackGround.alpha >= 0.7f)
@@ -790,7 +791,7 @@ public class OptionPage : CPage
 
 	public void SetMagnetKeyDown()
 	{
-		if (MonoSingleton<UserDataManager>.instance._UserInfo._KeyMoney >= 0)
+		if (MonoSingleton<UserDataManager>.instance._UserInfo._KeyMoney >= 1000)
 		{
 			MonoSingleton<UserDataManager>.instance._UserInfo._KeyMoney -= 1000;
 			sb.Length = 0;
