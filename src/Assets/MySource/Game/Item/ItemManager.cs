@@ -31,7 +31,7 @@ public class ItemManager : MonoSingleton<ItemManager>
         {
             if (!_lItems[i]._isDrive)
             {
-                return;
+                continue;
             }
 
             if (_gameManagerInstance.IsPlayerDie)
