@@ -44,6 +44,7 @@ public class DriveTests : GameTest
         Hit(car.gameObject, barrier);
         Assert.False(enemy.activeSelf || barrier.activeSelf || gm.IsPlayerDie);
         Assert.Equal(2, Active("eff_explosion").Length);
+        Assert.Equal(0, GameInfoManager.instance._TempUserInfo._CrashCnt);   // no crash with the booster
         Assert.True(Engine.RunUntil(() => !gm._IsInvincibility, 8f));
         Assert.Equal(3.2f, Time.time - fired, 1);                // level 1's seconds
         Engine.Step();

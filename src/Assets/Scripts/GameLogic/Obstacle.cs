@@ -84,7 +84,6 @@ public class Obstacle : MonoBehaviour
 
             temp_aiplayer = col.gameObject.transform.root.GetComponent<AI_Player>();
 
-            GameInfoManager.instance.SetUserInfo(UserInfoType.CRASHCOUNT, 1);
 
 
             if (temp_aiplayer == null) return;
