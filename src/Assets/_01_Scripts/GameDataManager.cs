@@ -206,7 +206,6 @@ public class GameDataManager : MonoSingleton<GameDataManager>
 
     public int Random(int min, int max)
     {
-        _Random = new System.Random((int)System.DateTime.Now.Ticks);
         return _Random.Next(min, max);
     }
 
