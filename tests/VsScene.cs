@@ -121,7 +121,7 @@ public static class VsScene
         gm._ClearPopup._parentPopupUI = gm._FailPopup._parentPopupUI = popup;
         Scenes.Fill(gm);
 
-        // the pools: nothing but the explosion and the result popup's flying keys
+        // the pools: nothing but two bare road blocks, the explosion and the result popup's flying keys
         var pool = Scenes.Child("MapPoolManager", root.transform).AddComponent<MapPoolManager>();
         foreach (var f in typeof(MapPoolManager).GetFields(BindingFlags.Instance | BindingFlags.Public))
             f.SetValue(pool, f.FieldType == typeof(int[]) ? new int[0] : new GameObject[0]);
@@ -129,6 +129,10 @@ public static class VsScene
         pool._EffectGaneralNum = new[] { 1 };
         pool._HudGeneralList = new[] { Prefab("Prefabs/UI/KeyEffect", "Hud") };
         pool._HudGeneralNum = new[] { 1 };
+        pool._MapList = new[] { Prefab("Mapresources/Prefabs/map/Map_1", "MAP"), Prefab("Mapresources/Prefabs/map/Map_2", "MAP") };
+        pool._MapNum = new[] { 3, 3 };
+        pool._ObjPosList = new[] { Prefab("Prefabs/ObjectCreater/ObjPos_1", "ObjPrefab") };
+        pool._ObjPosNum = new[] { 1 };
 
         root.SetActive(true);
     }

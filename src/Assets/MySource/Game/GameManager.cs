@@ -84,6 +84,7 @@ public class GameManager : MonoSingleton<GameManager>
     private float                   temp_boosterTime;           // 부스터가 남은 시간
     private byte[]                  _MapBlocks = new byte[100]; // 맵 블록 순서 (VS 는 방장 것)
     private int                     _MapBlockIdx;
+    private bool                    _IsMapBlockRecv;            // VS : 방장의 맵 블록 순서를 받았다
     private List<string>            _SpawnNames = new List<string>();   // 맵 블록 위에 놓을 것들 (풀 이름)
     private List<int>               _SpawnWeights = new List<int>();
     private List<int>               _PassiveWeights;                    // 차 성향 (AI_Enemy.PassiveType 순서)
@@ -175,7 +176,9 @@ public class GameManager : MonoSingleton<GameManager>
 
     void Update()
     {
-        while (_ExistentMapCnt < _MapCount && MonoSingleton<MapPoolManager>.instance._MapList.Length > 0)
+        // VS 에서 방장이 아니면 방장의 맵 블록 순서가 온 뒤에 깐다
+        while (_ExistentMapCnt < _MapCount && MonoSingleton<MapPoolManager>.instance._MapList.Length > 0
+               && (_GameMode != GameMode.MULTIPLAY || PhotonNetwork.isMasterClient || _IsMapBlockRecv))
             CreateMap();
 
         // 시작 메시지 전에 상대가 나가도 이긴다
@@ -740,6 +743,7 @@ public class GameManager : MonoSingleton<GameManager>
     public void UpdataReceived(byte[] num)
     {
         _MapBlocks = num;
+        _IsMapBlockRecv = true;
     }
 
     // 상대가 끝났으면 내가 이긴다

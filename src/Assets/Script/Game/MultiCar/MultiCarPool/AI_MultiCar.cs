@@ -26,6 +26,7 @@ public class AI_MultiCar : MonoBehaviour {
         }
         _Trans.localPosition = pos;
         _startPos = pos;
+        _destinationPos = pos;
         _lastUpdateTime = Time.time;
 		_lastMessageNum = 0;
 		StartCoroutine (FirstDelay ());
@@ -59,12 +60,12 @@ public class AI_MultiCar : MonoBehaviour {
 		} else {
 			_lastMessageNum = messageNum;
 			if (_IsFirstMove) {
-				_lastKnownVel = new Vector3 (posX, 0, 0);
+				_lastKnownVel = (new Vector3 (posX, 0, 0) - _Trans.position) / _timePerUpdate;
 				_startPos = _Trans.position;
 				_destinationPos = new Vector3 (posX, 0, 0);
 				_lastUpdateTime = Time.time;
 			} else {
-				_lastKnownVel = new Vector3 (posX, 0, posZ);
+				_lastKnownVel = (new Vector3 (posX, 0, posZ) - _Trans.position) / _timePerUpdate;
 				_startPos = _Trans.position;
 				_destinationPos = new Vector3 (posX, 0, posZ);
 				_lastUpdateTime = Time.time;
