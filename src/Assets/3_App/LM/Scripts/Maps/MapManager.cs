@@ -22,7 +22,7 @@ public class MapManager : MonoSingleton<MapManager> {
     public void GetMapData()
     {
     }
-    private void SetMapWeight(int[] mw, List<Hashtable> md, int i, int j)
+    private void SetMapWeight(ref int[] mw, List<Hashtable> md, int i, int j)
     {
         mw = new int[2];
         string temp_weightKey;
@@ -41,17 +41,13 @@ public class MapManager : MonoSingleton<MapManager> {
     }
     public void TestMapCreater()
     {
-        int temp_WeightTotal = 0;
-        List<int> temp_num = new List<int>();
-        List<int> temp_weight = new List<int>();
-
         for (int i = 0; i < 200; i++)
         {
             int temp_RandNum = UnityEngine.Random.Range(0, temp_WeightTotal);
             for (int j = 0; j < temp_weight.Count; j++)
             {
                 temp_RandNum -= temp_weight[j];
-                if (temp_RandNum <= 1)
+                if (temp_RandNum < 0)
                 {
                     GameObject _obj = null;
                     string temp_name = string.Format("Map_{0}", temp_num[j].ToString());
@@ -84,7 +80,7 @@ public class MapManager : MonoSingleton<MapManager> {
         for (int j = 0; j < temp_weight.Count; j++)
         {
             temp_RandNum -= temp_weight[j];
-            if (temp_RandNum <= 1)
+            if (temp_RandNum < 0)
             {
                 GameObject _obj = null;
                 string temp_name = string.Format("Map_{0}", temp_num[j].ToString());
