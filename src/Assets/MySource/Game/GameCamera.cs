@@ -17,6 +17,7 @@ public class GameCamera : MonoSingleton<GameCamera>
 
     private Vector3 _shakePosition;
     private Quaternion _shakeRotation;
+    private Quaternion _rotationOri;
 
     protected override void Awake()
     {
@@ -29,6 +30,7 @@ public class GameCamera : MonoSingleton<GameCamera>
     // Use this for initialization
     void Start()
     {
+        _rotationOri = _transform.rotation;
         ResetTarget();
     }
 
@@ -141,10 +143,10 @@ public class GameCamera : MonoSingleton<GameCamera>
 
             _transform.position = pos - (_transform.forward * _CurDist) + _shakePosition;
             _transform.rotation = new Quaternion(
-            _transform.rotation.x + _shakeRotation.x,
-            _transform.rotation.y + _shakeRotation.y,
-            _transform.rotation.z + _shakeRotation.z,
-            _transform.rotation.w + _shakeRotation.w);
+            _rotationOri.x + _shakeRotation.x,
+            _rotationOri.y + _shakeRotation.y,
+            _rotationOri.z + _shakeRotation.z,
+            _rotationOri.w + _shakeRotation.w);
         }
     }
 
