@@ -24,11 +24,14 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        Material m_Material;
+        Material m_Material, m_SharedMaterial;
         public bool enabled { get; set; } = true;
         public UnityEngine.Rendering.ShadowCastingMode shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;
 
         public Material[] materials => new[] { material };
+
+        // as in Unity, the material asset it shares, no instance made; once material was read, that instance
+        public Material[] sharedMaterials => new[] { m_Material ?? (m_SharedMaterial ??= new Material { name = name }) };
 
         // as in Unity, reading material gives the renderer its own instance
         public Material material

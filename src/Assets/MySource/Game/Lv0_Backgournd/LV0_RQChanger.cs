@@ -11,7 +11,7 @@ public class LV0_RQChanger : MonoBehaviour
     {
         if(_meshRender != null)
         {
-            _mat = _meshRender.materials[0];
+            _mat = _meshRender.sharedMaterials[0];
         }
 
         if (_mat != null)
