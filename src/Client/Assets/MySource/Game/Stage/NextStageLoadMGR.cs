@@ -101,13 +101,13 @@ public class NextStageLoadMGR : MonoBehaviour
                 temp_nextobjpos.x = 0f;
             }
 
+            _curTrans.localPosition = temp_curobjpos;
+            _nextTrans.localPosition = temp_nextobjpos;
+
             if (temp_curobjpos.x == -5f && temp_nextobjpos.x == 0f)
             {
                 break;
             }
-
-            _curTrans.localPosition = temp_curobjpos;
-            _nextTrans.localPosition = temp_nextobjpos;
 
             yield return null;
         }
