@@ -64,6 +64,7 @@ public class DriveTests : GameTest
         GameInfoManager.instance._IsBtnClick = true;
         Hit(car.gameObject, Place("Obstacle_OIL", car.position.x + 0.5f, 0f));   // oil: a slip away from it
         Assert.Equal(AI_Base.AISTATE.SLIP, gm._PlayerAI.GetCurState());
+        Assert.Equal(1, GameInfoManager.instance._TempUserInfo._CrashCnt);   // the slip is a crash, the bump was not
         Assert.False(GameInfoManager.instance._IsBtnClick);     // pressed buttons let go
         Engine.Step();
         Assert.True(GameCamera.instance._shake_intansity > 0f && Vector3.Distance(Follow(car), cam.position) > 0.001f);

@@ -146,6 +146,7 @@ public class Obstacle : MonoBehaviour
                             }
                             else
                             {
+                                GameInfoManager.instance.SetUserInfo(UserInfoType.CRASHCOUNT, 1);
                                 GameCamera.instance.HitShake();
                                 temp_aiplayer.ChangeState(AI_Base.AISTATE.DESTORY);
                             }
@@ -196,6 +197,7 @@ public class Obstacle : MonoBehaviour
                             SoundManager.instance.PlayEFMForAndroid(COMMONEFFCLIP.EFF_OBS_ECT);
 
                             temp_aiplayer.ChangeState(AI_Base.AISTATE.SLIP);
+                            GameInfoManager.instance.SetUserInfo(UserInfoType.CRASHCOUNT, 1);
                             GameCamera.instance.HitShake();
 
                         }
