@@ -44,6 +44,7 @@ public class DriveTests : GameTest
         Hit(car.gameObject, barrier);
         Assert.False(enemy.activeSelf || barrier.activeSelf || gm.IsPlayerDie);
         Assert.Equal(2, Active("eff_explosion").Length);
+        Assert.Equal(0, GameInfoManager.instance._TempUserInfo._CrashCnt);   // no crash with the booster
         Assert.True(Engine.RunUntil(() => !gm._IsInvincibility, 8f));
         Assert.Equal(3.2f, Time.time - fired, 1);                // level 1's seconds
         Engine.Step();
@@ -63,6 +64,7 @@ public class DriveTests : GameTest
         GameInfoManager.instance._IsBtnClick = true;
         Hit(car.gameObject, Place("Obstacle_OIL", car.position.x + 0.5f, 0f));   // oil: a slip away from it
         Assert.Equal(AI_Base.AISTATE.SLIP, gm._PlayerAI.GetCurState());
+        Assert.Equal(1, GameInfoManager.instance._TempUserInfo._CrashCnt);   // the slip is a crash, the bump was not
         Assert.False(GameInfoManager.instance._IsBtnClick);     // pressed buttons let go
         Engine.Step();
         Assert.True(GameCamera.instance._shake_intansity > 0f && Vector3.Distance(Follow(car), cam.position) > 0.001f);
