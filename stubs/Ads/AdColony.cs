@@ -1,8 +1,8 @@
 // Stand-in for the AdColony SDK (ad network plugin, not available here): no interstitial is ready until the
 // host or a test calls Ads.HostMakeReady(zoneId). A request takes one ready ad of that zone and answers
 // OnRequestInterstitial, or OnRequestInterstitialFailed when there is none, on the next frame as the SDK's
-// native callbacks do. ShowAd plays it at once: audio starts, stops, and the ad closes. The answers come
-// through the events the game subscribes.
+// native callbacks do (through the Google Play Games stand-in's next-frame runner). ShowAd plays it at once:
+// audio starts, stops, and the ad closes. The answers come through the events the game subscribes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,7 +54,7 @@ namespace AdColony
 
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
-            EventManager.NextFrame(() =>
+            GooglePlayGames.PlayGamesHelperObject.RunOnGameThread(() =>
             {
                 if (s_Ready.Remove(zoneId)) OnRequestInterstitial?.Invoke(new InterstitialAd());
                 else OnRequestInterstitialFailed?.Invoke();
@@ -67,34 +67,6 @@ namespace AdColony
             OnAudioStarted?.Invoke(ad);
             OnAudioStopped?.Invoke(ad);
             OnClosed?.Invoke(ad);
-        }
-    }
-
-    // The SDK's object that hands the native answers to the game: what is queued in a frame runs in the next
-    // frame's Update. It is a scene object, so Engine.Reset drops it with the answers still waiting.
-    class EventManager : UnityEngine.MonoBehaviour
-    {
-        static EventManager s_Instance;
-        readonly List<(int frame, Action action)> m_Queue = new List<(int, Action)>();
-
-        internal static void NextFrame(Action action)
-        {
-            if (s_Instance == null)
-            {
-                s_Instance = new UnityEngine.GameObject("AdColony_EventManager").AddComponent<EventManager>();
-                DontDestroyOnLoad(s_Instance.gameObject);
-            }
-            s_Instance.m_Queue.Add((UnityEngine.Time.frameCount, action));
-        }
-
-        void Update()
-        {
-            foreach (var entry in m_Queue.ToArray())
-            {
-                if (entry.frame >= UnityEngine.Time.frameCount) continue;
-                m_Queue.Remove(entry);
-                entry.action();
-            }
         }
     }
 }
