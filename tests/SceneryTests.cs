@@ -59,6 +59,7 @@ public class SceneryTests : GameTest
         trail.trailResolution = 3;
         trail.offset = 0.5f;
         trail.lagTime = 0.1f;
+        trail.localDirectionToUse = ManualTrail.LocalDirections.ZAxis;   // the points lag along its forward
         trailObj.SetActive(true);
         Engine.Step();
         Near(new Vector3(0, 0, 1), line.GetPosition(2));

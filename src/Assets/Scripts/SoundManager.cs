@@ -548,9 +548,6 @@ public class  SoundManager : MonoSingleton<SoundManager>
 
     public void StopEFMForAndroid(COMMONEFFCLIP clip)
     {
-        if (LocalDatabase.instance._IsOnEFM != 1)
-            return;
-
         AudioCenter.stopSound(GetFindAndroidSoundIndex(clip));
     }
     #endregion

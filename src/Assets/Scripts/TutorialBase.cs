@@ -132,6 +132,8 @@ public class TutorialBase : MonoBehaviour
                     _OilPage.GetComponent<OilPage>().StopAllCoroutines();
                     _SlipPage.GetComponent<SlipPage>().StopAllCoroutines();
                     _SlipPage.GetComponent<SlipPage>().ResetSlipPage();
+                    _BoosterPage.GetComponent<BoosterPage>().StopAllCoroutines();
+                    _SlowPage.GetComponent<SlowPage>().StopAllCoroutines();
                 }
 
                 break;
@@ -145,6 +147,8 @@ public class TutorialBase : MonoBehaviour
                     _OilPage.GetComponent<OilPage>().StopAllCoroutines();
                     _SlipPage.GetComponent<SlipPage>().StopAllCoroutines();
                     _SlipPage.GetComponent<SlipPage>().ResetSlipPage();
+                    _BoosterPage.GetComponent<BoosterPage>().StopAllCoroutines();
+                    _SlowPage.GetComponent<SlowPage>().StopAllCoroutines();
                 }
 
                 break;
@@ -158,6 +162,8 @@ public class TutorialBase : MonoBehaviour
                     _ScorePage.GetComponent<ScorePage>().StopAllCoroutines();
                     _SlipPage.GetComponent<SlipPage>().StopAllCoroutines();
                     _SlipPage.GetComponent<SlipPage>().ResetSlipPage();
+                    _BoosterPage.GetComponent<BoosterPage>().StopAllCoroutines();
+                    _SlowPage.GetComponent<SlowPage>().StopAllCoroutines();
                 }
 
                 break;
@@ -170,6 +176,8 @@ public class TutorialBase : MonoBehaviour
                     _TouchPage.GetComponent<TouchPage>().StopAllCoroutines();
                     _ScorePage.GetComponent<ScorePage>().StopAllCoroutines();
                     _OilPage.GetComponent<OilPage>().StopAllCoroutines();
+                    _BoosterPage.GetComponent<BoosterPage>().StopAllCoroutines();
+                    _SlowPage.GetComponent<SlowPage>().StopAllCoroutines();
                 }
 
                 break;

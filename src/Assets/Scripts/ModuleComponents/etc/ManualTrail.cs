@@ -76,7 +76,7 @@ public class ManualTrail : MonoBehaviour
             {
                 // Set the starting point and offset the value
                 // of our position based on the current transforms forward
-                lineSegmentPositions[i] = transform.position + _Trans.forward * (offset * i);
+                lineSegmentPositions[i] = transform.position + GetDirection() * (offset * i);
             }
         }
     }
@@ -100,7 +100,7 @@ public class ManualTrail : MonoBehaviour
                 // spring function
                 lineSegmentPositions[i] = Vector3.SmoothDamp(
                     lineSegmentPositions[i],
-                    lineSegmentPositions[i - 1] + _Trans.forward * offset,
+                    lineSegmentPositions[i - 1] + GetDirection() * offset,
                     ref lineSegmentVelocities[i],
                     lagTime);
             }
