@@ -171,7 +171,7 @@ public class TutorialBase : MonoBehaviour
                 if (_SlipPage.activeSelf)
                 {
                     _SlipPage.GetComponent<SlipPage>().Init();
-                    _SlipPage.GetComponent<SlipPage>().StartCoroutine(_SlipPage.GetComponent<SlipPage>().OnOilTutorial());
+                    _SlipPage.GetComponent<SlipPage>().StartCoroutine(_SlipPage.GetComponent<SlipPage>().OnSlipTutorial());
 
                     _TouchPage.GetComponent<TouchPage>().StopAllCoroutines();
                     _ScorePage.GetComponent<ScorePage>().StopAllCoroutines();

@@ -21,7 +21,7 @@ public class SlipPage : MonoBehaviour {
 		
 		Init ();
 		
-		StartCoroutine (OnOilTutorial());
+		StartCoroutine (OnSlipTutorial());
 	}
 	
 	public void Init()
@@ -35,7 +35,7 @@ public class SlipPage : MonoBehaviour {
 		_RightHandTrans.localScale = Vector3.one;
 	}
 	
-	public IEnumerator OnOilTutorial()
+	public IEnumerator OnSlipTutorial()
 	{
 		yield return new WaitForSeconds (1f);
 		int ClickCnt = 0;
