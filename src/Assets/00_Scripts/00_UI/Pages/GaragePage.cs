@@ -288,50 +288,50 @@ public class GaragePage : CPage
 
 	public void SkillUpgrade(GameObject obj)
 	{
-		SKILLTYPE _temp = obj.GetComponent<SkillBtn> ()._type;
-		switch( _temp )
+		SKILLTYPE _type = obj.GetComponent<SkillBtn> ()._type;
+		switch( _type )
 		{
 		case SKILLTYPE.NONE:
 			break;
 		case SKILLTYPE.BOOSTER:
 			if( MonoSingleton<UserDataManager>.instance._UserInfo._IsBooster )
 			{
-				WarnningPopup( true, _temp ) ;
+				WarnningPopup( true, _type ) ;
 				return ;
 			}
 			break;
 		case SKILLTYPE.BUMPER:
 			if( MonoSingleton<UserDataManager>.instance._UserInfo._IsBumper )
 			{
-				WarnningPopup( true, _temp ) ;
+				WarnningPopup( true, _type ) ;
 				return ;
 			}
 			break;
 		case SKILLTYPE.LUCKY:
 			if( MonoSingleton<UserDataManager>.instance._UserInfo._IsLucky )
 			{
-				WarnningPopup( true, _temp ) ;
+				WarnningPopup( true, _type ) ;
 				return ;
 			}
 			break;
 		case SKILLTYPE.MAGNET:
 			if( MonoSingleton<UserDataManager>.instance._UserInfo._IsMagnet )
 			{
-				WarnningPopup( true, _temp ) ;
+				WarnningPopup( true, _type ) ;
 				return ;
 			}
 			break;
 		case SKILLTYPE.SLOW:
 			if( MonoSingleton<UserDataManager>.instance._UserInfo._IsSlow )
 			{
-				WarnningPopup( true, _temp ) ;
+				WarnningPopup( true, _type ) ;
 				return ;
 			}
 			break;
 		case SKILLTYPE.TIME:
 			if( MonoSingleton<UserDataManager>.instance._UserInfo._IsTime )
 			{
-				WarnningPopup( true, _temp ) ;
+				WarnningPopup( true, _type ) ;
 				return ;
 			}
 			break;
@@ -340,8 +340,8 @@ public class GaragePage : CPage
 		GameObject _popupObj = (GameObject)UnityEngine.Object.Instantiate(poptempObj);
 		_popupObj.GetComponent<GaragePopup>().Init( obj.GetComponent<SkillBtn>()._type );
 
-		_ClickedType = _temp ;
-		switch( _temp )
+		_ClickedType = _type ;
+		switch( _type )
 		{
 		case SKILLTYPE.NONE:
 			break;
