@@ -124,7 +124,6 @@ public class LobbyCamera : MonoBehaviour
         }
 
         Vector3 temp_v = _cameraTRans.position;
-        Vector3 temp_tv = target.transform.position;
 
         temp_v.z = target.transform.position.z;
         _cameraTRans.position = temp_v;
@@ -482,8 +481,6 @@ public class LobbyCamera : MonoBehaviour
 
         Quaternion temp_quat = Quaternion.Euler(33, 0, 0);
 
-        Quaternion temp_rotation = Quaternion.identity;
-
         float temp_scale = 1.0f;
         Vector3 temp_scalev = Vector3.one;
 
@@ -529,8 +526,6 @@ public class LobbyCamera : MonoBehaviour
         float temp_Time = 0;
 
         Quaternion temp_quat = Quaternion.Euler(33, 0, 0);
-
-        Quaternion temp_rotation = Quaternion.identity;
 
         float temp_scale = 1.0f;
         Vector3 temp_scalev = Vector3.one; ;
