@@ -33,7 +33,6 @@ public class LobbyCamera : MonoBehaviour
     public float mul = 1;
     private bool _IsUp = false;
 
-    Vector3 _PostMousePos;
     private bool _IsDown = false;
 
     private int _layerMask = -1;
