@@ -20,7 +20,7 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
 
     public void SendStageData()
     {
-        string tt = string.Format("Stage_{0}_Data", MonoSingleton<GameInfoManager>.instance._TempUserInfo._Stage);
+        string eventName = string.Format("Stage_{0}_Data", MonoSingleton<GameInfoManager>.instance._TempUserInfo._Stage);
 
         nPlayTime = MonoSingleton<GameInfoManager>.instance._TempUserInfo._PlayTime;
         nConsumeOil = MonoSingleton<GameInfoManager>.instance._TempUserInfo._ConsumeOilCnt;
@@ -41,7 +41,7 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
         if (nBecauseTime)
             reason = "시간부족";
 
-        Analytics.CustomEvent(tt, new Dictionary<string, object>
+        Analytics.CustomEvent(eventName, new Dictionary<string, object>
         {
             { "PlayTime", nPlayTime},
             { "ConsumeOil", nConsumeOil },
