@@ -77,8 +77,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, 505);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("no_ads") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("no_ads");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("no_ads");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -91,8 +91,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_2);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("200key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("200key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("200key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -105,8 +105,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_3);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("1050key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("1050key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("1050key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -119,8 +119,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_4);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("2120key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("2120key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("2120key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -133,8 +133,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_5);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("4280key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("4280key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("4280key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -147,8 +147,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_6);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("6480key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("6480key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("6480key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -161,8 +161,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_7);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("8720key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("8720key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("8720key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -175,8 +175,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_8);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("11000key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("11000key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("11000key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -189,8 +189,8 @@ public class ShopPopup : MonoSingleton<ShopPopup>
                     MonoSingleton<GameDataManager>.instance.SetTextLanguage(_ProductItems[i]._ProductTitle, temp_9);
                     if (MonoSingleton<NetworkManager>.instance.CheckNetwork() && MonoSingleton<InAppPurchaser>.instance.GetProduct("23000key") != null)
                     {
-                        Product _Pro = MonoSingleton<InAppPurchaser>.instance.GetProduct("23000key");
-                        _ProductItems[i]._Price.text = _Pro.metadata.localizedPriceString.ToString();
+                        Product product = MonoSingleton<InAppPurchaser>.instance.GetProduct("23000key");
+                        _ProductItems[i]._Price.text = product.metadata.localizedPriceString.ToString();
                     }
                     else
                     {
@@ -236,8 +236,6 @@ public class ShopPopup : MonoSingleton<ShopPopup>
             ShowToastPopup();
             return;
         }
-
-        SHOP_PRODUCT _SP = obj.GetComponent<ProductItem>()._ShopProduct;
 
         switch (obj.GetComponent<ProductItem>()._ShopProduct)
         {
