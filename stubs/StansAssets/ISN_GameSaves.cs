@@ -94,10 +94,9 @@ public class GK_SavedGame
 
     public void LoadData()
     {
-        string file = FilePath;
         Error error = GameCenterManager.SignInError;
-        if (error == null && !File.Exists(file)) error = new Error("iCloud: no saved game named " + Name);
-        if (error == null) Data = File.ReadAllBytes(file);
+        if (error == null && !File.Exists(FilePath)) error = new Error("iCloud: no saved game named " + Name);
+        if (error == null) Data = File.ReadAllBytes(FilePath);
         ActionDataLoaded?.Invoke(new GK_SaveDataLoaded(error, this));
     }
 }
