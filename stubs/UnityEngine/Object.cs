@@ -167,8 +167,8 @@ namespace UnityEngine
             }
             foreach (var child in src.transform.m_Children.ToArray())
             {
-                var cc = CopyHierarchy(child.gameObject, map);
-                cc.transform.SetParentRaw(go.transform);
+                var childCopy = CopyHierarchy(child.gameObject, map);
+                childCopy.transform.SetParentRaw(go.transform);
             }
             return go;
         }
