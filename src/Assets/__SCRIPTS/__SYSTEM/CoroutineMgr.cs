@@ -24,12 +24,12 @@ public class CoroutineMgr : MonoSingleton<CoroutineMgr>
     private static int m_Index = 0;
     private Dictionary<KIND, List<CoroutineInfo>> m_Dic = new Dictionary<KIND, List<CoroutineInfo>>();
 
-    public CoroutineInfo RunCoroutine(KIND kind, IEnumerator Coroutine, RUN_KIND runKind = RUN_KIND.REMOVE)
+    public CoroutineInfo RunCoroutine(KIND kind, IEnumerator coroutine, RUN_KIND runKind = RUN_KIND.REMOVE)
     {
         if (m_Dic.ContainsKey(kind))
         {
             var coroutineInfo = new CoroutineInfo();
-            coroutineInfo.coroutine = Coroutine;
+            coroutineInfo.coroutine = coroutine;
             coroutineInfo.Index = m_Index++;
             coroutineInfo.runKind = runKind;
             coroutineInfo.keyKind = kind;
@@ -38,16 +38,16 @@ public class CoroutineMgr : MonoSingleton<CoroutineMgr>
         }
         else
         {
-            var e = new List<CoroutineInfo>();
+            var infos = new List<CoroutineInfo>();
 
             var coroutineInfo = new CoroutineInfo();
-            coroutineInfo.coroutine = Coroutine;
+            coroutineInfo.coroutine = coroutine;
             coroutineInfo.Index = m_Index++;
             coroutineInfo.runKind = runKind;
             coroutineInfo.keyKind = kind;
 
-            e.Add(coroutineInfo);
-            m_Dic.Add(kind, e);
+            infos.Add(coroutineInfo);
+            m_Dic.Add(kind, infos);
         }
 
         switch (runKind)
@@ -56,11 +56,11 @@ public class CoroutineMgr : MonoSingleton<CoroutineMgr>
             {
                 if (m_Dic[kind].Count > 1)
                 {
-                    var coroutineInfo = (CoroutineInfo) m_Dic[kind][0];
+                    var coroutineInfo = m_Dic[kind][0];
                     StopCoroutine(coroutineInfo.coroutine);
                     m_Dic[kind].Remove(m_Dic[kind][0]);
                 }
-                var info = (CoroutineInfo) m_Dic[kind][0];
+                var info = m_Dic[kind][0];
                 StartCoroutine(info.coroutine);
 
                 return m_Dic[kind][0];
@@ -70,7 +70,7 @@ public class CoroutineMgr : MonoSingleton<CoroutineMgr>
             {
                 if (m_Dic[kind].Count <= 1)
                 {
-                    var coroutineInfo = (CoroutineInfo) m_Dic[kind][0];
+                    var coroutineInfo = m_Dic[kind][0];
                     StartCoroutine(coroutineInfo.coroutine);
 
                     return m_Dic[kind][0];
