@@ -740,9 +740,9 @@ public class GameManager : MonoSingleton<GameManager>
         StartStage();
     }
 
-    public void UpdataReceived(byte[] num)
+    public void UpdataReceived(byte[] mapBlocks)
     {
-        _MapBlocks = num;
+        _MapBlocks = mapBlocks;
         _IsMapBlockRecv = true;
     }
 
