@@ -185,10 +185,10 @@ public class MultiLobby : MonoSingleton<MultiLobby> {
     }
     private IEnumerator ReadyToStartVS()
     {
-        bool _IsTemp = false;
+        bool isStarted = false;
         while (true)
         {
-            if (_IsTemp)
+            if (isStarted)
                 break;
 
             if (_IsEnemyInfoSend)
@@ -256,7 +256,7 @@ public class MultiLobby : MonoSingleton<MultiLobby> {
                         yield return new WaitForSeconds(0.5f);
                         MonoSingleton<SoundManager>.instance.PlayEFMForAndroid(COMMONEFFCLIP.EFF_STARTCAR);
                         OnStartMulti();
-                        _IsTemp = true;
+                        isStarted = true;
                         break;
                     }
                     yield return null;
