@@ -32,7 +32,7 @@ public class MainTitle : CPage {
     public UILabel _ToastTxt_2;
 
     private bool _IsFirstMain = true;
-    private float temp_h = 22.83877f;
+    private float _EarthShownY = 22.83877f;
 
     private void OnEnable()
     {
@@ -88,7 +88,7 @@ public class MainTitle : CPage {
         _TitleLogoTweenPosition.ResetToBeginning();
 
         _EarthObjTweenPosition.from = new Vector3(-11.52448f, -8f, 17.06f);
-        _EarthObjTweenPosition.to = new Vector3(-11.52448f, temp_h, 17.06f);
+        _EarthObjTweenPosition.to = new Vector3(-11.52448f, _EarthShownY, 17.06f);
         _EarthObjTweenPosition.delay = tweenplay;
         _EarthObjTweenPosition.ResetToBeginning();
 
@@ -161,7 +161,7 @@ public class MainTitle : CPage {
         _TitleLogoTweenPosition.ResetToBeginning();
 
         _EarthObjTweenPosition.from = new Vector3(-11.52448f, -2f, 17.06f);
-        _EarthObjTweenPosition.to = new Vector3(-11.52448f, temp_h, 17.06f);
+        _EarthObjTweenPosition.to = new Vector3(-11.52448f, _EarthShownY, 17.06f);
         _EarthObjTweenPosition.delay = 0f;
         _EarthObjTweenPosition.duration = 0.1f;
         _EarthObjTweenPosition.ResetToBeginning();
@@ -221,7 +221,7 @@ public class MainTitle : CPage {
         _TitleLogoTweenPosition.ResetToBeginning();
 
         _EarthObjTweenPosition.to = new Vector3(-11.52448f, -8f, 17.06f);
-        _EarthObjTweenPosition.from = new Vector3(-11.52448f, temp_h, 17.06f);
+        _EarthObjTweenPosition.from = new Vector3(-11.52448f, _EarthShownY, 17.06f);
         _EarthObjTweenPosition.delay = 0f;
         _EarthObjTweenPosition.duration = 0.2f;
         _EarthObjTweenPosition.ResetToBeginning();
@@ -282,7 +282,7 @@ public class MainTitle : CPage {
         _TitleLogoTweenPosition.ResetToBeginning();
 
         _EarthObjTweenPosition.to = new Vector3(-11.52448f, -8f, 17.06f);
-        _EarthObjTweenPosition.from = new Vector3(-11.52448f, temp_h, 17.06f);
+        _EarthObjTweenPosition.from = new Vector3(-11.52448f, _EarthShownY, 17.06f);
         _EarthObjTweenPosition.delay = 0f;
         _EarthObjTweenPosition.duration = 0.7f;
         _EarthObjTweenPosition.ResetToBeginning();
@@ -349,7 +349,7 @@ public class MainTitle : CPage {
         _TitleLogoTweenPosition.ResetToBeginning();
 
         _EarthObjTweenPosition.to = new Vector3(-11.52448f, -8f, 17.06f);
-        _EarthObjTweenPosition.from = new Vector3(-11.52448f, temp_h, 17.06f);
+        _EarthObjTweenPosition.from = new Vector3(-11.52448f, _EarthShownY, 17.06f);
         _EarthObjTweenPosition.delay = 0f;
         _EarthObjTweenPosition.ResetToBeginning();
 
@@ -403,7 +403,7 @@ public class MainTitle : CPage {
         _TitleLogoTweenPosition.ResetToBeginning();
 
         _EarthObjTweenPosition.from = new Vector3(-11.52448f, -8f, 17.06f);
-        _EarthObjTweenPosition.to = new Vector3(-11.52448f, temp_h, 17.06f);
+        _EarthObjTweenPosition.to = new Vector3(-11.52448f, _EarthShownY, 17.06f);
         _EarthObjTweenPosition.delay = 0.5f;
         _EarthObjTweenPosition.ResetToBeginning();
 
