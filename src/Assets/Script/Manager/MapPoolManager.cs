@@ -144,10 +144,10 @@ public class MapPoolManager : MonoSingleton<MapPoolManager>
     }
 
     //로드하고자 하는 프리팹을 리턴하여 생성시키는 함수
-    public GameObject Instantiate(string questionname)
+    public GameObject Instantiate(string poolName)
     {
 
-        GameObject obj = _MapPool.pop(questionname);
+        GameObject obj = _MapPool.pop(poolName);
         obj.transform.position = Vector3.zero;
         obj.SetActive(true);
         _Maps.Add(obj);
