@@ -26,14 +26,14 @@ public class MapManager : MonoSingleton<MapManager> {
     {
         mw = new int[2];
         string temp_weightKey;
-        string temp_weight;
+        string temp_weightText;
         string[] temp_weightS;
 
         temp_weightKey = string.Format("map{0}weight", j.ToString());
-        temp_weight = System.Convert.ToString(md[i][temp_weightKey]);
+        temp_weightText = System.Convert.ToString(md[i][temp_weightKey]);
         for (int k = 0; k < 2; k++)
         {
-            temp_weightS = temp_weight.Split('|');
+            temp_weightS = temp_weightText.Split('|');
             
             mw[0] = System.Convert.ToInt32(temp_weightS[0]);
             mw[1] = System.Convert.ToInt32(temp_weightS[1]);            
