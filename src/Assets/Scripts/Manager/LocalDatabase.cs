@@ -175,7 +175,7 @@ public class LocalDatabase : MonoSingleton<LocalDatabase>
 
     public int LoadData_TypeInt(string keyString)
     {
-        return (int)EncryptedPlayerPrefs.GetInt(keyString);
+        return EncryptedPlayerPrefs.GetInt(keyString);
     }
 
     public void SetBGM()
@@ -221,12 +221,12 @@ public class LocalDatabase : MonoSingleton<LocalDatabase>
 
     public int GetBGM()
     {
-        return (int)LoadData_TypeInt("IsBGM");
+        return LoadData_TypeInt("IsBGM");
     }
 
     public int GetEFM()
     {
-        return (int)LoadData_TypeInt("IsEFM");
+        return LoadData_TypeInt("IsEFM");
     }
 
     public void SetTutorialBasic(bool val)
