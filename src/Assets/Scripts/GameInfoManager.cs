@@ -91,10 +91,10 @@ public class GameInfoManager : MonoSingleton<GameInfoManager>
         {
             GameObject obj = Resources.Load("prefabs/Effect/ClickUI") as GameObject;
 
-            Camera trans = GameObject.Find("ClickCamera").gameObject.GetComponent<Camera>();
-            if (trans != null)
+            Camera clickCamera = GameObject.Find("ClickCamera").gameObject.GetComponent<Camera>();
+            if (clickCamera != null)
             {
-                pos = trans.ScreenToWorldPoint(pos);
+                pos = clickCamera.ScreenToWorldPoint(pos);
             }
 
             GameObject go = Instantiate(obj, pos, Quaternion.identity);
