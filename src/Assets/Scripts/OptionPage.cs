@@ -254,7 +254,7 @@ public class OptionPage : CPage
 		_StageInfoBtn.SetActive(false);
 
 		Vector3 v = new Vector3(-300, 500, 0);
-		int total0 = 0;
+		int totalScore = 0;
 
 		for (int i = 0; i < _LStagescore.Count; i++)
 		{
@@ -277,10 +277,10 @@ public class OptionPage : CPage
 			_LStagescore[i].transform.localPosition = v;
 
 			_LStagescore[i].GetComponent<UILabel>().text = string.Format("[ {0} ] : [ff0000]{1}[-]", i + 1, MonoSingleton<UserDataManager>.instance._UserInfo._LStageInfo[i]._MaxScore);
-			total0 += MonoSingleton<UserDataManager>.instance._UserInfo._LStageInfo[i]._MaxScore;
+			totalScore += MonoSingleton<UserDataManager>.instance._UserInfo._LStageInfo[i]._MaxScore;
 		}
 
-		_TotalStageScore.text = string.Format("Total : {0} 점", total0);
+		_TotalStageScore.text = string.Format("Total : {0} 점", totalScore);
 	}
 
 	public bool IntToBool(int value)
