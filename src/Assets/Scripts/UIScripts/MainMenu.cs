@@ -1148,9 +1148,9 @@ public class MainMenu : MonoSingleton<MainMenu>
     public void ShowKryStore()
     {
         GameObject _kryobj = Resources.Load("Prefabs/UI/ShopPopup_T2") as GameObject;
-        GameObject temp_shooo = GameObject.Instantiate(_kryobj, new Vector3(0, 0, 0), Quaternion.identity);
-        temp_shooo.transform.localPosition = Vector3.zero;
-        temp_shooo.transform.localScale = Vector3.one;
+        GameObject temp_shop = GameObject.Instantiate(_kryobj, new Vector3(0, 0, 0), Quaternion.identity);
+        temp_shop.transform.localPosition = Vector3.zero;
+        temp_shop.transform.localScale = Vector3.one;
     }
 
     public void OnGaragePage()
