@@ -1397,7 +1397,7 @@ public class MainMenu : MonoSingleton<MainMenu>
 
     private IEnumerator OnKeyCountAnimation(int prekeycnt, int addkeycnt, int curkeycnt)
     {
-        float temp_keycnt = (float)prekeycnt;
+        float temp_keycnt = prekeycnt;
         float temp_maxNum = 0;
         temp_maxNum = addkeycnt * 0.017f;
         StartCoroutine(OnKeyEffect());
