@@ -37,26 +37,26 @@ public class InfinityPopup : MonoBehaviour
     {
         MonoSingleton<GameDataManager>.instance.SetTextLanguage(_AdsBtnTxt, 700);
         _MileTxt.text = txt;
-        var varTemp = _ScoreObj.localPosition;
-        var temp_tempScore = (int)score;
-        if (int.Parse(temp_tempScore.ToString()) >= 1000)
+        var temp_pos = _ScoreObj.localPosition;
+        var temp_score = (int)score;
+        if (int.Parse(temp_score.ToString()) >= 1000)
         {
-            varTemp.x = 36.27f;
+            temp_pos.x = 36.27f;
         }
-        else if (int.Parse(temp_tempScore.ToString()) >= 100)
+        else if (int.Parse(temp_score.ToString()) >= 100)
         {
-            varTemp.x = 2.5f;
+            temp_pos.x = 2.5f;
         }
-        else if (int.Parse(temp_tempScore.ToString()) >= 10)
+        else if (int.Parse(temp_score.ToString()) >= 10)
         {
-            varTemp.x = -25.23f;
+            temp_pos.x = -25.23f;
         }
         else
         {
-            varTemp.x = -47.5f;
+            temp_pos.x = -47.5f;
         }
 
-        _ScoreObj.localPosition = varTemp;
+        _ScoreObj.localPosition = temp_pos;
     }
 
     public void OnMenuBtn()
