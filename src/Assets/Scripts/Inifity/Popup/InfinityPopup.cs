@@ -39,15 +39,15 @@ public class InfinityPopup : MonoBehaviour
         _MileTxt.text = txt;
         var temp_pos = _ScoreObj.localPosition;
         var temp_score = (int)score;
-        if (int.Parse(temp_score.ToString()) >= 1000)
+        if (temp_score >= 1000)
         {
             temp_pos.x = 36.27f;
         }
-        else if (int.Parse(temp_score.ToString()) >= 100)
+        else if (temp_score >= 100)
         {
             temp_pos.x = 2.5f;
         }
-        else if (int.Parse(temp_score.ToString()) >= 10)
+        else if (temp_score >= 10)
         {
             temp_pos.x = -25.23f;
         }
