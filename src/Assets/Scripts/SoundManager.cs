@@ -22,8 +22,8 @@ public class  SoundManager : MonoSingleton<SoundManager>
     
     //Managing player bgm when get up pause button on and off
 
-    private bool _Is1;
-    private bool _Is2;
+    private bool _IsEfmPaused;
+    private bool _IsEfmResumed;
 
     private int AndIndex_EFF_BUTTON;
     private int AndIndex_EFF_BOMB;
@@ -77,11 +77,11 @@ public class  SoundManager : MonoSingleton<SoundManager>
         {
             if (GameInfoManager.instance._IsPause)
             {
-                if (!_Is1)
+                if (!_IsEfmPaused)
                 {
                     _EfmStorage.Pause();
-                    _Is1 = true;
-                    _Is2 = false;
+                    _IsEfmPaused = true;
+                    _IsEfmResumed = false;
                 }
                 if (BGM_MaxVolume != 0.1875f)
                     BGM_MaxVolume += Time.smoothDeltaTime;
@@ -90,11 +90,11 @@ public class  SoundManager : MonoSingleton<SoundManager>
             }
             else
             {
-                if (!_Is2)
+                if (!_IsEfmResumed)
                 {
                     _EfmStorage.Play();
-                    _Is2 = true;
-                    _Is1 = false;
+                    _IsEfmResumed = true;
+                    _IsEfmPaused = false;
                 }
                 if (BGM_MaxVolume != 0.0f)
                     BGM_MaxVolume -= Time.smoothDeltaTime;
