@@ -25,7 +25,7 @@ public class AI_Enemy : AI_Base
     private Quaternion _oriquater;
     public EnemyStateType _Enemystatetype;
     protected bool _IsWatched;
-    private int _IsNan = -1;
+    private int _PsyDirection = -1;
     public AudioSource _AC; 
     public Rigidbody _Rigidbody;
     public bool _IsBigEnemy;
@@ -173,11 +173,11 @@ public class AI_Enemy : AI_Base
                         }
                         break;
                     case PassiveType.PSY:
-                        if (_IsNan == 1)
+                        if (_PsyDirection == 1)
                         {
                             Trans.Translate(_VLeft * currentSpeed * temp_offset * temp_deltaTime, Space.World);
                         }
-                        else if (_IsNan == 2)
+                        else if (_PsyDirection == 2)
                         {
                             Trans.Translate(_VRight * currentSpeed * temp_offset * temp_deltaTime, Space.World);
                         }
@@ -287,11 +287,11 @@ public class AI_Enemy : AI_Base
                     }
                     break;
                 case PassiveType.PSY:
-                    if (_IsNan == 1)
+                    if (_PsyDirection == 1)
                     {
                         Trans.Translate(_VLeft * currentSpeed * 0.65f * temp_deltaTime, Space.World);
                     }
-                    else if (_IsNan == 2)
+                    else if (_PsyDirection == 2)
                     {
                         Trans.Translate(_VRight * currentSpeed * 0.65f * temp_deltaTime, Space.World);
                     }
@@ -432,12 +432,12 @@ public class AI_Enemy : AI_Base
     {
         if (type == PassiveType.PSY)
         {
-            _IsNan = UnityEngine.Random.Range(1, 3);
+            _PsyDirection = UnityEngine.Random.Range(1, 3);
             _PType = type;
         }
         else
         {
-            _IsNan = -1;
+            _PsyDirection = -1;
             _PType = type;
         }
     }
