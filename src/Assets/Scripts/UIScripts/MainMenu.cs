@@ -1236,42 +1236,42 @@ public class MainMenu : MonoSingleton<MainMenu>
 
     private string sizeToString(uint size)
     {
-        uint temp_val = 0;
+        uint temp_kb = 0;
 
         if (size == 0)
         {
             return size + "B";
         }
 
-        temp_val = (uint)(size / 1024d);
+        temp_kb = (uint)(size / 1024d);
        
-        if (temp_val == 0)
+        if (temp_kb == 0)
         {
             return size + "B";
         }
 
-        uint temp_val2 = (uint)(temp_val / 1024d);
+        uint temp_mb = (uint)(temp_kb / 1024d);
 
-        if (temp_val2 == 0)
+        if (temp_mb == 0)
         {
-            return temp_val + "KB";
+            return temp_kb + "KB";
         }
 
-        uint temp_val3 = (uint)(temp_val2 / 1024d);
+        uint temp_gb = (uint)(temp_mb / 1024d);
 
-        if (temp_val3 == 0)
+        if (temp_gb == 0)
         {
-            return temp_val2 + "MB";
+            return temp_mb + "MB";
         }
 
-        uint temp_val4 = (uint)(temp_val3 / 1024d);
+        uint temp_tb = (uint)(temp_gb / 1024d);
 
-        if (temp_val4 == 0)
+        if (temp_tb == 0)
         {
-            return temp_val3 + "GB";
+            return temp_gb + "GB";
         }
 
-        return temp_val4 + "TB";
+        return temp_tb + "TB";
     }
 
     public void OpenFaceBookPage()
