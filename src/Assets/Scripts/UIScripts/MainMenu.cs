@@ -172,10 +172,10 @@ public class MainMenu : MonoSingleton<MainMenu>
     {
         WWW www = new WWW(temp_URL);
         yield return www;
-        int temp_i;
-        if (!string.IsNullOrEmpty(www.error) || www.text.Length < 4 || !int.TryParse(www.text.Substring(4), out temp_i))
+        int temp_servertime;
+        if (!string.IsNullOrEmpty(www.error) || www.text.Length < 4 || !int.TryParse(www.text.Substring(4), out temp_servertime))
             yield break;
-        _Time.text = temp_i.ToString();
+        _Time.text = temp_servertime.ToString();
     }
 
     public void ClickTimeCall()
