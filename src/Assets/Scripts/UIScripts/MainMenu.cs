@@ -172,10 +172,10 @@ public class MainMenu : MonoSingleton<MainMenu>
     {
         WWW www = new WWW(temp_URL);
         yield return www;
-        int temp_i;
-        if (!string.IsNullOrEmpty(www.error) || www.text.Length < 4 || !int.TryParse(www.text.Substring(4), out temp_i))
+        int temp_servertime;
+        if (!string.IsNullOrEmpty(www.error) || www.text.Length < 4 || !int.TryParse(www.text.Substring(4), out temp_servertime))
             yield break;
-        _Time.text = temp_i.ToString();
+        _Time.text = temp_servertime.ToString();
     }
 
     public void ClickTimeCall()
@@ -1148,9 +1148,9 @@ public class MainMenu : MonoSingleton<MainMenu>
     public void ShowKryStore()
     {
         GameObject _kryobj = Resources.Load("Prefabs/UI/ShopPopup_T2") as GameObject;
-        GameObject temp_shooo = GameObject.Instantiate(_kryobj, new Vector3(0, 0, 0), Quaternion.identity);
-        temp_shooo.transform.localPosition = Vector3.zero;
-        temp_shooo.transform.localScale = Vector3.one;
+        GameObject temp_shop = GameObject.Instantiate(_kryobj, new Vector3(0, 0, 0), Quaternion.identity);
+        temp_shop.transform.localPosition = Vector3.zero;
+        temp_shop.transform.localScale = Vector3.one;
     }
 
     public void OnGaragePage()
@@ -1236,42 +1236,42 @@ public class MainMenu : MonoSingleton<MainMenu>
 
     private string sizeToString(uint size)
     {
-        uint temp_val = 0;
+        uint temp_kb = 0;
 
         if (size == 0)
         {
             return size + "B";
         }
 
-        temp_val = (uint)(size / 1024d);
+        temp_kb = (uint)(size / 1024d);
        
-        if (temp_val == 0)
+        if (temp_kb == 0)
         {
             return size + "B";
         }
 
-        uint temp_val2 = (uint)(temp_val / 1024d);
+        uint temp_mb = (uint)(temp_kb / 1024d);
 
-        if (temp_val2 == 0)
+        if (temp_mb == 0)
         {
-            return temp_val + "KB";
+            return temp_kb + "KB";
         }
 
-        uint temp_val3 = (uint)(temp_val2 / 1024d);
+        uint temp_gb = (uint)(temp_mb / 1024d);
 
-        if (temp_val3 == 0)
+        if (temp_gb == 0)
         {
-            return temp_val2 + "MB";
+            return temp_mb + "MB";
         }
 
-        uint temp_val4 = (uint)(temp_val3 / 1024d);
+        uint temp_tb = (uint)(temp_gb / 1024d);
 
-        if (temp_val4 == 0)
+        if (temp_tb == 0)
         {
-            return temp_val3 + "GB";
+            return temp_gb + "GB";
         }
 
-        return temp_val4 + "TB";
+        return temp_tb + "TB";
     }
 
     public void OpenFaceBookPage()
@@ -1397,7 +1397,7 @@ public class MainMenu : MonoSingleton<MainMenu>
 
     private IEnumerator OnKeyCountAnimation(int prekeycnt, int addkeycnt, int curkeycnt)
     {
-        float temp_keycnt = (float)prekeycnt;
+        float temp_keycnt = prekeycnt;
         float temp_maxNum = 0;
         temp_maxNum = addkeycnt * 0.017f;
         StartCoroutine(OnKeyEffect());
